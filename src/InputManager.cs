@@ -542,6 +542,7 @@ public class InputManager : MonoBehaviour
 
     protected void ToggleFPS()
     {
+        fps.SetActive(!fps.activeSelf);
     } // End of ToggleFPS
 
     /// <summary>
