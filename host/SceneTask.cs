@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+    /// <summary>The Task objects of "MainGame".</summary>
+    static void TaskObjects(Transform canvas)
+    {
+    }
+}
