@@ -184,7 +184,7 @@ public static class Host
             }
         }
         foreach (AudioSource source in AudioSource.Started)
-            s.Append("sound: " + (source.clip != null ? source.clip.name : "(none)") + "\n");
+            if (AudioListener.volume > 0) s.Append("sound: " + (source.clip != null ? source.clip.name : "(none)") + "\n");
         AudioSource.Started.Clear();
         return s.ToString();
     }

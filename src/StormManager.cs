@@ -7,6 +7,11 @@ public class StormManager : MonoBehaviour
 {
     protected static StormManager _stormManager;
 
+    /// <summary>
+    /// The storm effects, each named after the storm that Activate names ("Sand", "Rain").
+    /// </summary>
+    [SerializeField] protected GameObject[] _Storms;
+
     public static StormManager Instance()
     {
         return _stormManager;
@@ -26,9 +31,20 @@ public class StormManager : MonoBehaviour
 
     public void Activate(string storm)
     {
+        foreach (GameObject s in _Storms)
+        {
+            if (s.name == storm)
+            {
+                s.SetActive(true);
+            }
+        }
     }
 
     public void Deactivate()
     {
+        foreach (GameObject s in _Storms)
+        {
+            s.SetActive(false);
+        }
     }
 }

@@ -81,6 +81,34 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
+    /// <summary>Pixels that the scripts set and read; Apply draws nothing.</summary>
+    public class Texture2D : Object
+    {
+        readonly Color[] _pixels;
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            _pixels = new Color[width * height];
+        }
+
+        public int width { get; }
+        public int height { get; }
+
+        public void SetPixel(int x, int y, Color color) { _pixels[x + y * width] = color; }
+
+        public Color GetPixel(int x, int y) { return _pixels[x + y * width]; }
+
+        public void Apply() { }
+    }
+
+    /// <summary>The global volume of the game's sound (0 mutes it).</summary>
+    public static class AudioListener
+    {
+        public static float volume = 1f;
+    }
+
     public class Camera : Behaviour
     {
         public Color backgroundColor;

@@ -54,6 +54,7 @@ namespace UnityEngine
             FrameCount = 0;
             Time.timeScale = 1f;
             Time.time = 0f;
+            AudioListener.volume = 1f;
             Input.Clear();
             Application.HasQuit = false;
         }

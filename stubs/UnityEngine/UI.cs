@@ -33,6 +33,11 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
+    public class RawImage : Graphic
+    {
+        public Texture2D texture;
+    }
+
     public class Text : Graphic
     {
         public string text = "";
