@@ -27,7 +27,7 @@ public static class Host
         Engine.Reset();
         Scenes.Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
-        Engine.Frame();
+        Frames(2);
         AudioSource.Started.Clear();
     }
 
@@ -158,6 +158,22 @@ public static class Host
         return true;
     }
 
+    /// <summary>A colour other than white, as the player sees it: grey marks a disabled entry.</summary>
+    static string Tint(Color c)
+    {
+        if (c.r == 1 && c.g == 1 && c.b == 1) return "";
+        return c == Color.grey ? " (grey)" : string.Format(" (#{0:X2}{1:X2}{2:X2})", Mathf.RoundToInt(c.r * 255), Mathf.RoundToInt(c.g * 255), Mathf.RoundToInt(c.b * 255));
+    }
+
+    /// <summary>Names the element shown before this image at its place, as a highlight marks an entry.</summary>
+    static string Over(Image image, List<Component> shown)
+    {
+        for (int i = shown.IndexOf(image) - 1; i >= 0; i--)
+            if (Vector3.Distance(shown[i].transform.position, image.transform.position) < 0.5f && image.transform.parent != shown[i].transform)
+                return " on " + shown[i].name;
+        return "";
+    }
+
     /// <summary>What the player would see and hear now.</summary>
     public static string Screen()
     {
@@ -169,18 +185,20 @@ public static class Host
             Vector3 p = player.transform.position;
             s.AppendFormat("caravan: ({0}, {1}) facing {2}\n", Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.z), Mathf.RoundToInt(player.transform.eulerAngles.y) % 360);
         }
+        var shown = new List<Component>();
         foreach (GameObject go in Engine.LiveObjects())
         {
             foreach (Component c in go.GetComponentsInChildren<Component>())
             {
                 if (c.gameObject != go) continue;
+                if (c is Graphic g && Visible(g, g.color.a)) shown.Add(g);
                 if (c is Text text && Visible(text, text.color.a) && text.text.Length > 0)
-                    s.Append("text " + go.name + ": " + text.text.Replace("\n", " / ") + "\n");
+                    s.Append("text " + go.name + ": " + text.text.Replace("\n", " / ") + Tint(text.color) + "\n");
                 else if (c is TextMesh mesh && mesh.text.Length > 0 && Visible(mesh, mesh.color.a)
                     && (go.GetComponent<Renderer>() == null || go.GetComponent<Renderer>().enabled))
-                    s.Append("text " + go.name + ": " + mesh.text.Replace("\n", " / ") + "\n");
+                    s.Append("text " + go.name + ": " + mesh.text.Replace("\n", " / ") + Tint(mesh.color) + "\n");
                 else if (c is Image image && Visible(image, image.color.a) && image.sprite != null)
-                    s.Append("image " + go.name + ": " + image.sprite.name + "\n");
+                    s.Append("image " + go.name + ": " + image.sprite.name + Tint(image.color) + Over(image, shown) + "\n");
             }
         }
         foreach (AudioSource source in AudioSource.Started)

@@ -13,15 +13,6 @@ public static partial class Scenes
         Engine.RegisterScene("LoadGame", () => MainGame(true));
     }
 
-    static void MainMenu()
-    {
-        Persistent();
-    }
-
-    /// <summary>The managers that keep themselves across scenes, and the DoNotDestroy root with MapHolder.</summary>
-    static void Persistent()
-    {
-    }
 
     static void MainGame(bool load)
     {

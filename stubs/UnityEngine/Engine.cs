@@ -43,9 +43,14 @@ namespace UnityEngine
                 if (!go._destroyed) yield return go;
         }
 
-        /// <summary>Forgets every object and scene, so that a new run starts clean.</summary>
+        /// <summary>Destroys every object at once, with no messages, so that a new run starts clean.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in Objects)
+            {
+                foreach (Component c in go.Components) c._destroyed = true;
+                go._destroyed = true;
+            }
             Objects.Clear();
             Coroutines.Clear();
             DestroyQueue.Clear();
