@@ -16,7 +16,7 @@ public static partial class Scenes
 
     static void MainGame(bool load)
     {
-        Transform canvas = null;
+        Transform canvas = GameObjects(load);
         TradeUIObjects(canvas);
         MapScreenObjects(canvas);
         StormObjects(canvas);
