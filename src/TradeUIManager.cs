@@ -40,6 +40,10 @@ public class TradeUIManager : MonoBehaviour
     {
     }
 
+    public void OpenTrade(string give, string get, int advisor, bool auction)
+    {
+    }
+
     public void ChangeValue(int amount)
     {
     }
