@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
@@ -14,7 +15,7 @@ namespace UnityEngine
         static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         static readonly List<Object> DestroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string), MethodInfo> Methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), Action<MonoBehaviour, object>> Methods = new Dictionary<(Type, string, bool), Action<MonoBehaviour, object>>();
         static List<GameObject> _building;
         static string _pendingScene;
 
@@ -67,17 +68,18 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Time.deltaTime;
-            foreach (GameObject go in LiveObjects())
-                foreach (Component c in go.Components.ToArray())
-                    if (c is MonoBehaviour m && m._onEnabled && !m._started && !m._destroyed && m._enabled && go.activeInHierarchy)
-                    {
-                        m._started = true;
-                        Call(m, "Start", null);
-                    }
-            foreach (GameObject go in LiveObjects())
-                foreach (Component c in go.Components.ToArray())
-                    if (c is MonoBehaviour m && m._started && m._onEnabled && !m._destroyed && m._enabled && go.activeInHierarchy)
-                        Call(m, "Update", null);
+            foreach (MonoBehaviour m in Running())
+                if (!m._started && m._onEnabled && !m._destroyed && m._enabled && m.gameObject.activeInHierarchy)
+                {
+                    m._started = true;
+                    Call(m, "Start", null);
+                }
+            foreach (MonoBehaviour m in Running())
+                if (m._started && m._onEnabled && !m._destroyed && m._enabled && m.gameObject.activeInHierarchy)
+                {
+                    if (m._update == null) m._update = Find(m.GetType(), "Update", false) ?? ((b, v) => { });
+                    Invoke(m._update, m, null);
+                }
             foreach (Coroutine co in Coroutines.ToArray())
                 if (!co.Done && co.Frame < FrameCount && (co.Waiting == null || co.Waiting.Done)) Step(co);
             FlushDestroys();
@@ -90,6 +92,16 @@ namespace UnityEngine
             }
             Input.EndFrame();
             FrameCount++;
+        }
+
+        static List<MonoBehaviour> Running()
+        {
+            var list = new List<MonoBehaviour>();
+            foreach (GameObject go in Objects.ToArray())
+                if (!go._destroyed && go.activeInHierarchy)
+                    foreach (Component c in go.Components)
+                        if (c is MonoBehaviour m) list.Add(m);
+            return list;
         }
 
         internal static void RequestLoad(string name)
@@ -237,29 +249,44 @@ namespace UnityEngine
 
         internal static void Call(MonoBehaviour m, string method, object value)
         {
-            MethodInfo info = Find(m.GetType(), method, value != null);
-            if (info == null) return;
+            Action<MonoBehaviour, object> call = Find(m.GetType(), method, value != null);
+            if (call != null) Invoke(call, m, value);
+        }
+
+        static void Invoke(Action<MonoBehaviour, object> call, MonoBehaviour m, object value)
+        {
             try
             {
-                info.Invoke(m, info.GetParameters().Length == 0 ? null : new[] { value });
+                call(m, value);
             }
-            catch (TargetInvocationException e)
+            catch (Exception e)
             {
-                Debug.LogException(e.InnerException);
+                Debug.LogException(e);
             }
         }
 
-        static MethodInfo Find(Type type, string name, bool withValue)
+        /// <summary>The first method of that name from the most derived class up, compiled once.</summary>
+        static Action<MonoBehaviour, object> Find(Type type, string name, bool withValue)
         {
-            if (Methods.TryGetValue((type, name + withValue), out MethodInfo found)) return found;
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
-                foreach (MethodInfo info in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (info.Name == name && info.GetParameters().Length <= (withValue ? 1 : 0))
+            if (Methods.TryGetValue((type, name, withValue), out Action<MonoBehaviour, object> found)) return found;
+            MethodInfo info = null;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && info == null; t = t.BaseType)
+                foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (candidate.Name == name && candidate.GetParameters().Length <= (withValue ? 1 : 0))
                     {
-                        found = info;
+                        info = candidate;
                         break;
                     }
-            return Methods[(type, name + withValue)] = found;
+            if (info != null)
+            {
+                var target = Expression.Parameter(typeof(MonoBehaviour));
+                var value = Expression.Parameter(typeof(object));
+                ParameterInfo[] parameters = info.GetParameters();
+                Expression body = Expression.Call(Expression.Convert(target, type), info,
+                    parameters.Length == 0 ? new Expression[0] : new Expression[] { Expression.Convert(value, parameters[0].ParameterType) });
+                found = Expression.Lambda<Action<MonoBehaviour, object>>(body, target, value).Compile();
+            }
+            return Methods[(type, name, withValue)] = found;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

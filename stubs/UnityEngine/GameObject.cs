@@ -172,6 +172,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NotCopied] internal bool _started;
+        [NotCopied] internal Action<MonoBehaviour, object> _update;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTest
+{
+    [Fact]
+    public void MenuMovesWrapsShowsSlidesCreditsAndQuits()
+    {
+        Game.Start();
+        string screen = Host.Screen();
+        foreach (string entry in new[] { "Start", "Load", "Controls", "Credits", "Quit" }) Assert.Contains("image " + entry + ":", screen);
+        Assert.Contains("image Load: Load (grey)", screen);
+        Assert.Contains("Highlight on Start", screen);
+        Assert.Contains("Highlight on Quit", Game.Play("up"));
+        Assert.Contains("Highlight on Start", Game.Play("down"));
+
+        screen = Game.Play("down\ndown\nenter");
+        Assert.Contains("image ControlSlide: Keyboard controls", screen);
+        Assert.Contains("image ControlSlide: Controller controls", Game.Play("right"));
+        Assert.Contains("Highlight on Start", Game.Play("left\nleft"));
+        Assert.DoesNotContain("ControlSlide", Host.Screen());
+
+        screen = Game.Play("down\ndown\ndown\nenter\nwait 1");
+        Assert.Contains("text CreditsText:", screen);
+        Assert.DoesNotContain("image Start:", screen);
+        screen = Game.Play("back\nwait 0.2");
+        Assert.DoesNotContain("CreditsText", screen);
+        Assert.Contains("Highlight on Start", screen);
+
+        Assert.False(Application.HasQuit);
+        Game.Play("up\nenter");
+        Assert.True(Application.HasQuit);
+    }
+}
