@@ -232,13 +232,13 @@ public static partial class Scenes
         Canvas canvas = NewCanvas("PauseMenu");
         Transform t = canvas.transform;
         PauseManager pause = canvas.gameObject.AddComponent<PauseManager>();
-        Set(pause, "_Pause", canvas, "_DarkFade", Img("DarkFade", t), "_Title", Img("PauseTitle", t, "PauseTitle"),
-            "_Continue", Img("Continue", t, "Continue"), "_ControlWord", Img("ControlsWord", t, "Controls"),
-            "_Quit", Img("Quit", t, "Quit"), "_Highlight", Img("Highlight", t, "Highlight"),
+        Set(pause, "_Pause", canvas, "_DarkFade", Img("DarkFade", t), "_Title", Place(Img("PauseTitle", t, "PauseTitle"), 0, 2),
+            "_Continue", Place(Img("Continue", t, "Continue"), 0, 1), "_ControlWord", Place(Img("ControlsWord", t, "Controls"), 0, 0.5f),
+            "_Quit", Place(Img("Quit", t, "Quit"), 0, -1), "_Highlight", Place(Img("Highlight", t, "Highlight"), 0, 1),
             "_Slides", Sprites(new[] { "ControlsKeyboard", "ControlsController" }), "_SwitchSlide", Kit.Sprite("ControlsSwitch"));
-        Image controls = Img("ControlsPage", t, "ControlsKeyboard"), sure = Img("AreYouSure", t, "AreYouSure");
-        Set(pause, "_Controls", controls, "_AreYouSure", sure.gameObject, "_Yes", Img("Yes", sure.transform, "Yes"),
-            "_No", Img("No", sure.transform, "No"), "_Selection", Img("Selection", sure.transform, "Selection"));
+        Image controls = Img("ControlsPage", t, "ControlsKeyboard"), sure = Place(Img("AreYouSure", t, "AreYouSure"), 0, -2);
+        Set(pause, "_Controls", controls, "_AreYouSure", sure.gameObject, "_Yes", Place(Img("Yes", sure.transform, "Yes"), -1, -1),
+            "_No", Place(Img("No", sure.transform, "No"), 1, -1), "_Selection", Place(Img("Selection", sure.transform, "Selection"), 1, -1));
         controls.gameObject.SetActive(false);
         sure.gameObject.SetActive(false);
         foreach (string culture in Cultures)
