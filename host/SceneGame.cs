@@ -146,6 +146,7 @@ public static partial class Scenes
         tile.AddComponent<Animator>();
         Settlement settlement = tile.AddComponent<Settlement>();
         Set(settlement, "_AdvisorTemplate", advisor);
+        settlement._SupplyLength = 3;
         settlement.enabled = false;
         tile.AddComponent<ShrineManager>().enabled = false;
         Add<SpriteRenderer>("Floor", root.transform);
