@@ -21,9 +21,9 @@ public static partial class Scenes
         for (int i = 0; i < fields.Length; i += 2) Kit.Set(target, (string)fields[i], fields[i + 1]);
     }
 
-    static T Add<T>(string name, Transform parent, bool active = true) where T : Component
+    static T Add<T>(string name, Transform parent) where T : Component
     {
-        return Kit.Obj(name, parent, null, active).AddComponent<T>();
+        return Kit.Obj(name, parent).AddComponent<T>();
     }
 
     static TextMesh Mesh(string name, Transform parent)
@@ -263,13 +263,14 @@ public static partial class Scenes
     {
         Canvas canvas = NewCanvas("Destiny");
         Transform t = canvas.transform;
+        Image fade = Img("Fade", t), choose = Place(Img("Choose", t), 0, 2.5f);
+        Text tutorial = Kit.Text("Tutorial", t, "Press Left or Right to view\nHold Enter to make selection");
         GameObject coin = Img("Coin", t, "Coin").gameObject, title = Kit.Text("LoadingTitle", t, "Loading").gameObject;
         coin.SetActive(false);
         title.SetActive(false);
         DestinyManager destiny = canvas.gameObject.AddComponent<DestinyManager>();
         destiny._Load = load;
-        Set(destiny, "_DialogueReader", canvas.gameObject.AddComponent<DialogueReader>(), "_Fade", Img("Fade", t), "_Choose", Place(Img("Choose", t), 0, 2.5f),
-            "_Tutorial", Kit.Text("Tutorial", t, "Press Left or Right to view\nHold Enter to make selection"),
+        Set(destiny, "_DialogueReader", canvas.gameObject.AddComponent<DialogueReader>(), "_Fade", fade, "_Choose", choose, "_Tutorial", tutorial,
             "_DestinyPortraits", Sprites(new[] { "Destiny1", "Destiny2", "Destiny3", "Destiny4" }),
             "_Destiny1", Kit.Sprite("ChooseDestiny"), "_Hero", Kit.Sprite("ChooseHero"), "_Companion", Kit.Sprite("ChooseCompanion"),
             "_Coin", coin, "_LoadingTitle", title, "_HackOne", new Material { name = "HackOne" },
