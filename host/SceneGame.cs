@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>The caravan's start tile on the map.</summary>
-    public static readonly Vector3 PlayerStart = new Vector3(31, 0, 31);
+    public static readonly Vector3 PlayerStart = new Vector3(30, 0, 30);
 
     static readonly string[] Goods = { "Provisions", "Wool", "Silver", "Spices", "Silk", "Camels", "Horses", "Oxen", "Sheep", "Goats", "Guards" };
     static readonly string[] Icons = { "Silver", "Silk", "Provisions", "Spices", "Wool", "Guards", "Horses", "Camels", "Oxen", "Sheep", "Goats" };

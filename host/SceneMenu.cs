@@ -105,8 +105,10 @@ public static partial class Scenes
         Kit.Obj("AdvisorReader").AddComponent<AdvisorReader>();
         Kit.Obj("MapLoader").AddComponent<MapLoader>();
         Kit.Obj("SaveLoad").AddComponent<SaveLoad>();
-        GameObject holder = Kit.Obj("MapHolder");
+        GameObject holder = Kit.Obj("MapHolder", null, "Location");
         holder.AddComponent<DoNotDestroy>();
-        holder.AddComponent<MapHolder>();
+        MapHolder map = holder.AddComponent<MapHolder>();
+        map.xy = new Vector2(64, 64);
+        Kit.Set(map, "_locationPrefab", LocationPrefab());
     }
 }
