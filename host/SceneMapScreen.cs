@@ -12,9 +12,9 @@ public static partial class Scenes
         MapScreenManager manager = root.AddComponent<MapScreenManager>();
         Kit.Set(manager, "_MapCanvas", mapCanvas);
         Kit.Set(manager, "_MapImage", Kit.Ui<RawImage>("Map", root.transform));
-        Kit.Set(manager, "_MapText", Kit.Text("MapView", root.transform));
+        Kit.Set(manager, "_MapText", Place(Kit.Text("MapView", root.transform), 0, -3));
         Kit.Set(manager, "_Unexplored", Color.black);
-        Kit.Set(manager, "_PanSpeed", 150f);
+        Kit.Set(manager, "_PanSpeed", 60f);
         Kit.Set(manager, "_ZoomSpeed", 3f);
         Kit.Set(manager, "_MaxZoom", 8f);
     }

@@ -14,8 +14,8 @@ public static partial class Scenes
         var icons = new Image[5];
         for (int i = 0; i < texts.Length; i++)
         {
-            icons[i] = Kit.Image("NoteIcon" + (i + 1), t);
-            texts[i] = Kit.Text("Note" + (i + 1), t);
+            icons[i] = Place(Kit.Image("NoteIcon" + (i + 1), t), 1.5f, 2.5f - 0.6f * i);
+            texts[i] = Place(Kit.Text("Note" + (i + 1), t), 2.8f, 2.5f - 0.6f * i);
         }
         Transform screen = Kit.Obj("TradeScreen", t, null, false).transform;
         Kit.Set(manager, "_NoteTexts", texts);
@@ -23,10 +23,10 @@ public static partial class Scenes
         Kit.Set(manager, "_GoodSprites", goods);
         Kit.Set(manager, "_NoteTime", 4f);
         Kit.Set(manager, "_TradeScreen", screen.gameObject);
-        Kit.Set(manager, "_GiveIcon", Kit.Image("GiveIcon", screen));
-        Kit.Set(manager, "_GiveText", Kit.Text("Give", screen));
-        Kit.Set(manager, "_GetIcon", Kit.Image("GetIcon", screen));
-        Kit.Set(manager, "_GetText", Kit.Text("Get", screen));
-        Kit.Set(manager, "_PriceText", Kit.Text("Price", screen));
+        Kit.Set(manager, "_GiveIcon", Place(Kit.Image("GiveIcon", screen), -2, 0.5f));
+        Kit.Set(manager, "_GiveText", Place(Kit.Text("Give", screen), 0, 0.5f));
+        Kit.Set(manager, "_GetIcon", Place(Kit.Image("GetIcon", screen), -2, -0.5f));
+        Kit.Set(manager, "_GetText", Place(Kit.Text("Get", screen), 0, -0.5f));
+        Kit.Set(manager, "_PriceText", Place(Kit.Text("Price", screen), 0, -1.5f));
     }
 }
