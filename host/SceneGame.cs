@@ -21,9 +21,9 @@ public static partial class Scenes
         for (int i = 0; i < fields.Length; i += 2) Kit.Set(target, (string)fields[i], fields[i + 1]);
     }
 
-    static T Add<T>(string name, Transform parent, bool active = true) where T : Component
+    static T Add<T>(string name, Transform parent) where T : Component
     {
-        return Kit.Obj(name, parent, null, active).AddComponent<T>();
+        return Kit.Obj(name, parent).AddComponent<T>();
     }
 
     static TextMesh Mesh(string name, Transform parent)
@@ -146,6 +146,7 @@ public static partial class Scenes
         tile.AddComponent<Animator>();
         Settlement settlement = tile.AddComponent<Settlement>();
         Set(settlement, "_AdvisorTemplate", advisor);
+        settlement._SupplyLength = 3;
         settlement.enabled = false;
         tile.AddComponent<ShrineManager>().enabled = false;
         Add<SpriteRenderer>("Floor", root.transform);
@@ -232,13 +233,13 @@ public static partial class Scenes
         Canvas canvas = NewCanvas("PauseMenu");
         Transform t = canvas.transform;
         PauseManager pause = canvas.gameObject.AddComponent<PauseManager>();
-        Set(pause, "_Pause", canvas, "_DarkFade", Img("DarkFade", t), "_Title", Img("PauseTitle", t, "PauseTitle"),
-            "_Continue", Img("Continue", t, "Continue"), "_ControlWord", Img("ControlsWord", t, "Controls"),
-            "_Quit", Img("Quit", t, "Quit"), "_Highlight", Img("Highlight", t, "Highlight"),
+        Set(pause, "_Pause", canvas, "_DarkFade", Img("DarkFade", t), "_Title", Place(Img("PauseTitle", t, "PauseTitle"), 0, 2),
+            "_Continue", Place(Img("Continue", t, "Continue"), 0, 1), "_ControlWord", Place(Img("ControlsWord", t, "Controls"), 0, 0.5f),
+            "_Quit", Place(Img("Quit", t, "Quit"), 0, -1), "_Highlight", Place(Img("Highlight", t, "Highlight"), 0, 1),
             "_Slides", Sprites(new[] { "ControlsKeyboard", "ControlsController" }), "_SwitchSlide", Kit.Sprite("ControlsSwitch"));
-        Image controls = Img("ControlsPage", t, "ControlsKeyboard"), sure = Img("AreYouSure", t, "AreYouSure");
-        Set(pause, "_Controls", controls, "_AreYouSure", sure.gameObject, "_Yes", Img("Yes", sure.transform, "Yes"),
-            "_No", Img("No", sure.transform, "No"), "_Selection", Img("Selection", sure.transform, "Selection"));
+        Image controls = Img("ControlsPage", t, "ControlsKeyboard"), sure = Place(Img("AreYouSure", t, "AreYouSure"), 0, -2);
+        Set(pause, "_Controls", controls, "_AreYouSure", sure.gameObject, "_Yes", Place(Img("Yes", sure.transform, "Yes"), -1, -1),
+            "_No", Place(Img("No", sure.transform, "No"), 1, -1), "_Selection", Place(Img("Selection", sure.transform, "Selection"), 1, -1));
         controls.gameObject.SetActive(false);
         sure.gameObject.SetActive(false);
         foreach (string culture in Cultures)
@@ -262,13 +263,14 @@ public static partial class Scenes
     {
         Canvas canvas = NewCanvas("Destiny");
         Transform t = canvas.transform;
+        Image fade = Img("Fade", t), choose = Place(Img("Choose", t), 0, 2.5f);
+        Text tutorial = Kit.Text("Tutorial", t, "Press Left or Right to view\nHold Enter to make selection");
         GameObject coin = Img("Coin", t, "Coin").gameObject, title = Kit.Text("LoadingTitle", t, "Loading").gameObject;
         coin.SetActive(false);
         title.SetActive(false);
         DestinyManager destiny = canvas.gameObject.AddComponent<DestinyManager>();
         destiny._Load = load;
-        Set(destiny, "_DialogueReader", canvas.gameObject.AddComponent<DialogueReader>(), "_Fade", Img("Fade", t), "_Choose", Place(Img("Choose", t), 0, 2.5f),
-            "_Tutorial", Kit.Text("Tutorial", t, "Press Left or Right to view\nHold Enter to make selection"),
+        Set(destiny, "_DialogueReader", canvas.gameObject.AddComponent<DialogueReader>(), "_Fade", fade, "_Choose", choose, "_Tutorial", tutorial,
             "_DestinyPortraits", Sprites(new[] { "Destiny1", "Destiny2", "Destiny3", "Destiny4" }),
             "_Destiny1", Kit.Sprite("ChooseDestiny"), "_Hero", Kit.Sprite("ChooseHero"), "_Companion", Kit.Sprite("ChooseCompanion"),
             "_Coin", coin, "_LoadingTitle", title, "_HackOne", new Material { name = "HackOne" },
