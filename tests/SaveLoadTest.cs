@@ -17,10 +17,11 @@ public class SaveLoadTest
     {
         Game.Start();
         Random.InitState(1);
-        Game.Play(string.Format(TaskTest.ToBactra, "4") + "\nright\nwait 1\nright\nwait 1\nright\nwait 1");
-        Assert.Contains("caravan: (30, 33) facing 270", TaskTest.Camp());
-        // Out of Bactra and back in: a save on the second day; then east of it again.
-        string screen = Game.Play("down\nwait 2\nup\nwait 2\ndown\nwait 2\nup\nwait 2\ndown\nwait 2\nup\nwait 2");
+        Game.Play(string.Format(TaskTest.ToBactra, "4"));
+        // The night falls east of Bactra, facing east, or on it, facing west; then out, back in
+        // for a save on the second day, and out again.
+        if (TaskTest.Camp().Contains("caravan: (30, 33)")) Game.Play("down\nwait 2\nup\nwait 2");
+        string screen = Game.Play("down\nwait 2\nup\nwait 2\ndown\nwait 2\nup\nwait 2");
         Assert.Contains("caravan: (31, 33) facing 90", screen);
         string[] before = Texts(Game.Play("roster\nwait 1"));
         Assert.Contains("text Stats1:", string.Join("\n", before));

@@ -3,8 +3,8 @@ using Xunit;
 
 public class TaskTest
 {
-    /// <summary>From the main menu: a new game with destiny {0}, then up, left, up onto Bactra (an autosave).</summary>
-    public const string ToBactra = "enter\nwait 3\nhold {0} 2\nhold enter 2\nhold enter 2\nwait 92\nroster\nwait 1\nroster\nwait 1\nup\nwait 2\nleft\nwait 2\nup\nwait 3";
+    /// <summary>From the main menu: a new game with destiny {0}, then three steps north onto Bactra (an autosave), turning east.</summary>
+    public const string ToBactra = "enter\nwait 3\nhold {0} 2\nhold enter 2\nhold enter 2\nwait 92\nroster\nwait 1\nroster\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 3\nright\nwait 1\nright\nwait 1";
 
     /// <summary>Walks to and fro until the day's end, then camps with the first advisor.</summary>
     public static string Camp()
@@ -19,7 +19,7 @@ public class TaskTest
         Game.Start();
         Random.InitState(1);
         Game.Play(string.Format(ToBactra, "enter"));
-        string screen = Game.Play("roster\nwait 1\nright\nwait 1\nright\nwait 1\nright\nwait 1\nenter\nwait 2\nhold 1 2\nwait 1\nright\nright\nright\nenter\nwait 1");
+        string screen = Game.Play("roster\nwait 1\nenter\nwait 2\nhold 1 2\nwait 1\nright\nright\nright\nenter\nwait 1");
         Assert.Contains("text Silk: 50", screen);
         Assert.DoesNotContain("Win", Game.Play("roster\nwait 1\nup\nwait 2"));
         return Camp();
