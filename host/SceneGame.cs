@@ -274,7 +274,7 @@ public static partial class Scenes
             "_DestinyPortraits", Sprites(new[] { "Destiny1", "Destiny2", "Destiny3", "Destiny4" }),
             "_Destiny1", Kit.Sprite("ChooseDestiny"), "_Hero", Kit.Sprite("ChooseHero"), "_Companion", Kit.Sprite("ChooseCompanion"),
             "_Coin", coin, "_LoadingTitle", title, "_HackOne", new Material { name = "HackOne" },
-            "_Goals", new[] { "Collect|Silk|50|0|Bring fifty bales of silk to the west", "Befriend|Roman|1|0|Win the friendship of a Roman city",
-                "Sacrifice|Sheep|5|0|Offer five sheep at the shrines", "Visit|T3 PA 01 Merv|1|30|Reach Merv within thirty days" });
+            "_Goals", new[] { "Collect|Silk|50|0|Bring fifty bales of silk to the west", "Befriend|Kushan|1|0|Win the friendship of a Kushan city",
+                "Sacrifice|Silver|1|0|Offer silver at a shrine", "Visit|T3 PA 01 Merv|1|30|Reach Merv within thirty days" });
     }
 }
