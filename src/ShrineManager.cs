@@ -75,8 +75,8 @@ public class ShrineManager : MonoBehaviour
     /// </summary>
     public void DisableShrine()
     {
-        //Replenish during day night cycle
-        _SettlementData.day = TimeOfDay.Instance()._DaysElapsed;
+        //Replenish during day night cycle; day 0 counts as 1, since 0 marks an unused shrine
+        _SettlementData.day = Mathf.Max(1, TimeOfDay.Instance()._DaysElapsed);
         MapHolder.Instance().SaveShrine(this);
     }
     protected void OnAdvanceNight()
