@@ -114,7 +114,7 @@ public static class Host
         Console.WriteLine("no button " + name);
     }
 
-    /// <summary>Drags portrait n onto the speech bubble, raising the drag events and the drop.</summary>
+    /// <summary>Drags portrait n, if shown, onto the speech bubble, raising the drag events and the drop.</summary>
     static void Drag(int n)
     {
         AdvisorUI ui = Find<AdvisorUI>();
@@ -122,12 +122,13 @@ public static class Host
         var portraits = new List<PortraitStatus>();
         foreach (GameObject go in Engine.LiveObjects())
             if (go.CompareTag("Portrait") && go.GetComponent<PortraitStatus>() != null) portraits.Add(go.GetComponent<PortraitStatus>());
-        if (ui == null || bubble == null || n < 1 || n > portraits.Count)
+        PortraitStatus portrait = n >= 1 && n <= portraits.Count ? portraits[n - 1] : null;
+        // Only a portrait shown in an event can be grabbed.
+        if (ui == null || bubble == null || portrait == null || !portrait._isActive)
         {
             Console.WriteLine("nothing to drag");
             return;
         }
-        PortraitStatus portrait = portraits[n - 1];
         ui.OnPortraitClicked(portrait);
         ui.OnPortraitBeginDrag(portrait);
         Input.mousePosition = bubble.transform.position;
