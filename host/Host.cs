@@ -185,6 +185,9 @@ public static class Host
             Vector3 p = player.transform.position;
             s.AppendFormat("caravan: ({0}, {1}) facing {2}\n", Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.z), Mathf.RoundToInt(player.transform.eulerAngles.y) % 360);
         }
+        foreach (GameObject go in Engine.LiveObjects())
+            if (go.GetComponent<WildAnimalMovement>() is WildAnimalMovement npc && go.activeInHierarchy)
+                s.AppendFormat("npc: {0} ({1}, {2})\n", npc._NpcData.name, Mathf.RoundToInt(go.transform.position.x), Mathf.RoundToInt(go.transform.position.z));
         var shown = new List<Component>();
         foreach (GameObject go in Engine.LiveObjects())
         {

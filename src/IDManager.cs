@@ -134,8 +134,8 @@ public class IDManager : MonoBehaviour
                 Settlement serai = Tile().GetComponent<Settlement>();
                 int order = serai._SettlementData.stalls[RosterMenu.Instance().ang].stock;
                 AdvisorManager.Instance().AddAdvisor(serai.transform.GetChild(order).GetComponent<AdvisorStatus>());
-                serai.RemoveAdvisor(order);
                 inv.Dec("Silver", int.Parse(a[0]));
+                serai.RemoveAdvisor(order);
                 break;
             case "Tribute":
                 Tile().GetComponent<Settlement>().Tribute(float.Parse(a[0]));
@@ -262,6 +262,7 @@ public class IDManager : MonoBehaviour
         else
         {
             army.Victory();
+            _Target = null;
         }
     }
 
