@@ -9,7 +9,7 @@ public class BattleTest
         Game.Start();
         Random.InitState(4);
         // Oyun the guide and Julia the merchant, north-west toward the bandits.
-        Game.Play(string.Format(TownsTest.NewGame, "enter", "3", "enter") + "\nup\nwait 2\nup\nwait 2\nleft\nwait 1");
+        Game.Play(Game.NewGame("enter", "3", "enter") + "\nup\nwait 2\nup\nwait 2\nleft\nwait 1");
         Assert.Contains("sound: Threat", Game.Play("up\nwait 2"));
         string screen = Game.Play("up\nwait 2\nup\nwait 2");
         Assert.Contains("state: Advisor", screen);
@@ -35,7 +35,7 @@ public class BattleTest
         Game.Start();
         Random.InitState(1);
         // Titus the soldier, with ten guards, marches north-east on Merv.
-        Game.Play(string.Format(TownsTest.NewGame, "2", "enter", "enter"));
+        Game.Play(Game.NewGame("2", "enter", "enter"));
         CaravanInventoryManager.Instance().Inc("Guards", 10);
         string screen = Game.Play("up\nwait 2\nright\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 2");
         Assert.Contains("npc: Raiders (37, 37)", screen);

@@ -20,7 +20,7 @@ public class EventsTest
     {
         Game.Start();
         UnityEngine.Random.InitState(1);
-        Game.Play("enter\nwait 3\nhold " + destiny + " 2\nhold enter 2\nhold enter 2\nwait 92\nroster\nwait 1\nroster\nwait 1");
+        Game.Play(Game.NewGame(destiny));
     }
 
     [Fact]

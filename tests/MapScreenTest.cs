@@ -3,13 +3,11 @@ using Xunit;
 
 public class MapScreenTest
 {
-    const string NewGame = "enter\nenter\nwait 3\nhold enter 2\nhold 1 2\nhold 2 2\nwait 90\nroster\nwait 1\nroster\nwait 1";
-
     [Fact]
     public void MapShowsTheCaravansSurroundingsPansZoomsAndMutes()
     {
         Game.Start();
-        Game.Play(NewGame);
+        Game.Play(Game.NewGame("enter", "1", "2"));
         var map = (Texture2D)Kit.Get(MapScreenManager.Instance(), "_Map");
         Assert.Equal(64, map.width);
         Assert.NotEqual(Color.black, map.GetPixel(30, 30));
@@ -33,7 +31,7 @@ public class MapScreenTest
     public void StormRisesAtNightfallAndEndsAtDawn()
     {
         Game.Start();
-        Game.Play(NewGame);
+        Game.Play(Game.NewGame("enter", "1", "2"));
         Kit.Set(Host.Find<TimeOfDay>(), "_StormChance", 100);
         string screen = string.Empty;
         for (int i = 0; i < 12; i++) screen = Game.Play("up\nwait 1\ndown\nwait 1");

@@ -17,7 +17,7 @@ public class SaveLoadTest
     {
         Game.Start();
         Random.InitState(1);
-        Game.Play(string.Format(TaskTest.ToBactra, "4"));
+        Game.Play(TaskTest.ToBactra("4"));
         // The night falls east of Bactra, facing east, or on it, facing west; then out, back in
         // for a save on the second day, and out again.
         if (TaskTest.Camp().Contains("caravan: (30, 33)")) Game.Play("down\nwait 2\nup\nwait 2");
@@ -46,7 +46,7 @@ public class SaveLoadTest
         Random.InitState(1);
         for (int slot = 1; slot <= 4; slot++)
         {
-            Assert.Contains("state: Game", Game.Play(string.Format(TaskTest.ToBactra, "enter")));
+            Assert.Contains("state: Game", Game.Play(TaskTest.ToBactra("enter")));
             Assert.Contains("image Start: Start", Game.Play(Quit));
         }
         Assert.Contains("image ReplaceHero", Game.Play("enter"));

@@ -15,6 +15,12 @@ public static class Game
         Host.Start();
     }
 
+    /// <summary>From the main menu: a new game with that destiny, hero and companion (enter or a number key), the map loaded and the roster opened and closed.</summary>
+    public static string NewGame(string destiny = "enter", string hero = "enter", string companion = "enter")
+    {
+        return "enter\nwait 3\nhold " + destiny + " 2\nhold " + hero + " 2\nhold " + companion + " 2\nwait 92\nroster\nwait 1\nroster\nwait 1";
+    }
+
     /// <summary>Runs the commands, one a line, and returns the screen after the last.</summary>
     public static string Play(string commands)
     {

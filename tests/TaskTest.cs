@@ -3,8 +3,11 @@ using Xunit;
 
 public class TaskTest
 {
-    /// <summary>From the main menu: a new game with destiny {0}, then three steps north onto Bactra (an autosave), turning east.</summary>
-    public const string ToBactra = "enter\nwait 3\nhold {0} 2\nhold enter 2\nhold enter 2\nwait 92\nroster\nwait 1\nroster\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 3\nright\nwait 1\nright\nwait 1";
+    /// <summary>From the main menu: a new game with that destiny, then three steps north onto Bactra (an autosave), turning east.</summary>
+    public static string ToBactra(string destiny)
+    {
+        return Game.NewGame(destiny) + "\nup\nwait 2\nup\nwait 2\nup\nwait 3\nright\nwait 1\nright\nwait 1";
+    }
 
     /// <summary>Walks to and fro until the day's end, then camps with the first advisor.</summary>
     public static string Camp()
@@ -18,7 +21,7 @@ public class TaskTest
     {
         Game.Start();
         Random.InitState(1);
-        Game.Play(string.Format(ToBactra, "enter"));
+        Game.Play(ToBactra("enter"));
         string screen = Game.Play("roster\nwait 1\nenter\nwait 2\nhold 1 2\nwait 1\nright\nright\nright\nenter\nwait 1");
         Assert.Contains("text Silk: 50", screen);
         Assert.DoesNotContain("Win", Game.Play("roster\nwait 1\nup\nwait 2"));
@@ -53,7 +56,7 @@ public class TaskTest
     {
         Game.Start();
         Random.InitState(1);
-        string screen = Game.Play("enter\nwait 3\nhold 4 2\nhold enter 2\nhold enter 2\nwait 92\nroster\nwait 1");
+        string screen = Game.Play(Game.NewGame("4") + "\nroster\nwait 1");
         Assert.Contains("Reach Merv within / thirty days / </color></size> / <size=20>Days left: 30", screen);
         Game.Play("roster\nwait 1");
         // As if 29 of the thirty days had passed.

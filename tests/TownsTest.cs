@@ -3,8 +3,6 @@ using Xunit;
 
 public class TownsTest
 {
-    /// <summary>From the main menu: a new game with destiny {0}, hero {1} and companion {2}, the roster opened and closed.</summary>
-    public const string NewGame = "enter\nwait 3\nhold {0} 2\nhold {1} 2\nhold {2} 2\nwait 92\nroster\nwait 1\nroster\nwait 1";
     const string Turn3 = "right\nwait 1\nright\nwait 1\nright\nwait 1\n";
 
     [Fact]
@@ -13,7 +11,7 @@ public class TownsTest
         Game.Start();
         Random.InitState(1);
         // Titus the soldier and Kujula the priest enter Tash Rabat facing its Guards stall.
-        string screen = Game.Play(string.Format(NewGame, "2", "enter", "4") + "\nright\nwait 1\nright\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 3\nroster\nwait 1");
+        string screen = Game.Play(Game.NewGame("2", "enter", "4") + "\nright\nwait 1\nright\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 3\nroster\nwait 1");
         Assert.Contains("text Stock2: In Stock: 20", screen);
         Assert.Contains("text Name3: Arsaces", screen);
         Assert.Contains("text SpeechText: \"I know these men. Five good swords for the road.\"", Game.Play("enter\nwait 2"));
@@ -45,7 +43,7 @@ public class TownsTest
         Game.Start();
         Random.InitState(1);
         // Vima the drover, south-east toward the cart.
-        string screen = Game.Play(string.Format(NewGame, "enter", "4", "enter") + "\n" + Turn3 + "up\nwait 2");
+        string screen = Game.Play(Game.NewGame("enter", "4", "enter") + "\n" + Turn3 + "up\nwait 2");
         Assert.Contains("npc: Wild Horses (32, 31)", screen);
         screen = Game.Play("up\nwait 2");
         Assert.DoesNotContain("Abandoned Cart", screen);

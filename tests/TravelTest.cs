@@ -40,7 +40,7 @@ public class TravelTest
     public void RosterShowsInventoryAndAdvisors()
     {
         Game.Start();
-        string screen = Game.Play("enter\nwait 3\nhold 4 2\nhold enter 2\nhold enter 2\n" + Open + "\nroster\nwait 1");
+        string screen = Game.Play(Game.NewGame("4") + "\nroster\nwait 1");
         foreach (string line in new[] { "Spirit: Caravan is Contented", "Provisions: 80", "Wool: 0", "Silver: 100", "Spices: 0", "Silk: 0",
             "Camels: 2", "Horses: 4", "Oxen: 0", "Sheep: 0", "Goats: 0", "Guards: 0", "AdvisorCount: 2", "Speed: Fast", "Name3: No Advisor" })
             Assert.Contains("text " + line + "\n", screen);
@@ -83,7 +83,7 @@ public class TravelTest
         Game.Start();
         Random.InitState(1);
         // Julia sells all sixty provisions at Bactra's provisions stall.
-        string screen = Game.Play(string.Format(TaskTest.ToBactra, "enter") + "\nleft\nwait 1\nroster\nwait 1\nenter\nwait 2\nhold 2 2\nwait 1\nright\nenter\nwait 1\nroster\nwait 1");
+        string screen = Game.Play(TaskTest.ToBactra("enter") + "\nleft\nwait 1\nroster\nwait 1\nenter\nwait 2\nhold 2 2\nwait 1\nright\nenter\nwait 1\nroster\nwait 1");
         Assert.Contains("text Note3: -60", screen);
         // To and fro until three camps (and whatever else the first advisor answers) pass.
         for (int i = 0; i < 120 && !screen.Contains("GameOver"); i++)
