@@ -57,8 +57,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { Bools[name] = value; }
 
-        public bool GetBool(string name) { return Bools.TryGetValue(name, out bool v) && v; }
-
         public void SetTrigger(string name) { Triggers.Add(name); }
     }
 
@@ -70,15 +68,11 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             Started.Add(this);
         }
-
-        public void Stop() { isPlaying = false; }
     }
 
     /// <summary>Pixels that the scripts set and read; Apply draws nothing.</summary>

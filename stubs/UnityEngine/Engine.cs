@@ -115,7 +115,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in LiveObjects())
                 if (go.transform.parent == null && !go._keepOnLoad) DestroyNow(go);
-            SceneManagement.SceneManager._activeScene = name;
             _building = new List<GameObject>();
             Scenes[name]();
             List<GameObject> built = _building;

@@ -189,7 +189,5 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine); }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -155,18 +155,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
-        internal static string _activeScene;
-
         /// <summary>Loads the scene at the end of this frame, keeping the DontDestroyOnLoad roots.</summary>
         public static void LoadScene(string sceneName) { Engine.RequestLoad(sceneName); }
-
-        public static Scene GetActiveScene() { return new Scene { name = _activeScene }; }
     }
 }

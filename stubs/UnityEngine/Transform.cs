@@ -94,10 +94,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
-        }
     }
 }
