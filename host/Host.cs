@@ -38,18 +38,31 @@ public static class Host
 
     public static void Wait(float seconds) { Frames(Mathf.CeilToInt(seconds * 30f)); }
 
-    /// <summary>Runs one typed command.</summary>
+    /// <summary>Runs one typed command; one that can't be read is named and skipped.</summary>
     public static void Run(string command)
     {
         string[] words = command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        try
+        {
+            Do(words, command.Trim());
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException || e is KeyNotFoundException)
+        {
+            Console.WriteLine("unknown command: " + command.Trim());
+        }
+    }
+
+    static void Do(string[] words, string command)
+    {
         switch (words[0])
         {
             case "show": return;
             case "wait": Wait(Number(words[1])); return;
             case "hold":
+                float seconds = Number(words[2]);
                 Press(words[1], true);
-                Wait(Number(words[2]));
+                Wait(seconds);
                 Press(words[1], false);
                 Frames(1);
                 return;
@@ -62,13 +75,8 @@ public static class Host
                 Frames(1);
                 return;
             case "swipe": Swipe(words[1]); return;
-            case "click": Click(command.Trim().Substring(6)); return;
+            case "click": Click(command.Substring(6)); return;
             case "drag": Drag(int.Parse(words[1])); return;
-        }
-        if (!Keys.ContainsKey(words[0]))
-        {
-            Console.WriteLine("unknown command: " + command.Trim());
-            return;
         }
         Press(words[0], true);
         Frames(1);

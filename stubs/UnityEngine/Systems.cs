@@ -149,7 +149,10 @@ namespace UnityEngine
 
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 
-        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " in " + exception.TargetSite?.DeclaringType?.Name + "." + exception.TargetSite?.Name);
+        }
     }
 }
 
