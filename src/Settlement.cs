@@ -173,9 +173,7 @@ public class Settlement : MonoBehaviour
                     if(_Troops[i] == null)
                     {
                         _Troops.RemoveAt(i);
-                        // The first destroyed troop found ends the loop, so any troops listed
-                        // before it stay in the list.
-                        break;
+                        continue;
                     }
                     NpcManager.Instance().RemoveNPC(_Troops[i].GetComponent<WildAnimalMovement>());
                     _Troops.RemoveAt(i);
@@ -234,9 +232,9 @@ public class Settlement : MonoBehaviour
         {
             // For example 10 silk with tribute 0.5 and multi 1 gives the player 5.
             CaravanInventoryManager.Instance().Inc("Silk", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
-            // SetStock subtracts its amount, so passing the taken amount lowers stock by that
-            // much; passing 0 leaves stock unchanged.
-            if (GetStock("Silk") < Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
+            // SetStock subtracts its amount: the stall loses what was taken when it holds that
+            // much, else nothing.
+            if (GetStock("Silk") >= Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
             {
                 SetStock("Silk", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
             }
@@ -249,7 +247,7 @@ public class Settlement : MonoBehaviour
         if (quantity > 0)
         {
             CaravanInventoryManager.Instance().Inc("Silver", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
-            if (GetStock("Silver") < Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
+            if (GetStock("Silver") >= Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
             {
                 SetStock("Silver", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
             }
@@ -264,7 +262,7 @@ public class Settlement : MonoBehaviour
             if (quantity > 0)
             {
                 CaravanInventoryManager.Instance().Inc("Spices", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
-                if (GetStock("Spices") < Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
+                if (GetStock("Spices") >= Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
                 {
                     SetStock("Spices", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
                 }
@@ -277,7 +275,7 @@ public class Settlement : MonoBehaviour
             if (quantity > 0)
             {
                 CaravanInventoryManager.Instance().Inc("Wool", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
-                if (GetStock("Wool") < Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
+                if (GetStock("Wool") >= Mathf.CeilToInt(quantity * _SettlementData.tribute * multi))
                 {
                     SetStock("Wool", Mathf.CeilToInt(quantity * _SettlementData.tribute * multi));
                 }

@@ -111,9 +111,7 @@ public class TimeOfDay : MonoBehaviour
         {
             _Night = true;
             int _randomNight = Random.Range(0, 100);
-            // Range(0, 100) gives 0 to 99 and the test is <=, so a chance of N fires on N+1 of 100
-            // rolls.
-            if(_randomNight <= _StormChance)
+            if(_randomNight < _StormChance)
             {
                 _Storm = true;
                 Vector3 _playerPos = GameObject.FindGameObjectWithTag("Player").transform.position;

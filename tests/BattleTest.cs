@@ -30,6 +30,24 @@ public class BattleTest
     }
 
     [Fact]
+    public void TheTownGuardBoughtOffTheRaidersLeaveOnceTheCaravanIsOutOfMervsReach()
+    {
+        Game.Start();
+        Random.InitState(1);
+        // Oyun the guide and Julia the merchant march north-east on Merv; Oyun falls back from the raiders.
+        Game.Play(Game.NewGame("enter", "3", "enter") + "\nup\nwait 2\nright\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2\nhold 1 2\nwait 2");
+        // Julia buys off the town guard, east.
+        string screen = Game.Play("left\nwait 1\nleft\nwait 1\nleft\nwait 1\nup\nwait 2\nhold 2 2");
+        Assert.DoesNotContain("npc: Town Guard", screen);
+        Assert.Contains("npc: Raiders", screen);
+
+        // The night's camp, then west and south, out of reach.
+        screen = Game.Play("right\nwait 1\nright\nwait 1\nup\nwait 2\nhold 1 2\nwait 2\nup\nwait 2\nright\nwait 1\nright\nwait 1\nup\nwait 2\nup\nwait 2\nleft\nwait 1\nleft\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2");
+        Assert.Contains("caravan: (34, 30)", screen);
+        Assert.DoesNotContain("npc: Raiders", screen);
+    }
+
+    [Fact]
     public void MervsArmiesFallTheTownIsCapturedRebelsAndSettles()
     {
         Game.Start();

@@ -28,10 +28,12 @@ public class TownsTest
         Assert.Contains("text Stock3: Empty", screen);
         Assert.Contains("text Note2: Arsaces was hired", screen);
 
-        // Titus demands tribute at the silk stall, west; Kujula asks alms at the provisions, north-east.
+        // Titus demands tribute at the silk stall, west, and the silk and silver stalls lose what he takes; Kujula asks alms at the provisions, north-east.
         screen = Game.Play(Turn3 + "enter\nwait 2\nhold 1 2");
         Assert.Contains("text Silver: 5", screen);
         Assert.Contains("text Silk: 1", screen);
+        Assert.Contains("text Stock6: In Stock: 9", screen);
+        Assert.Contains("text Stock7: In Stock: 45", screen);
         screen = Game.Play(Turn3 + "enter\nwait 2\nhold 2 2");
         Assert.Contains("text Provisions: 80", screen);
         Assert.Contains("text Stock1: In Stock: 80", screen);
