@@ -112,7 +112,7 @@ public class AdvisorReader : MonoBehaviour {
 			// The count is how many rows were added before the failing row. Rows after it are not
 			// read.
 			Debug.LogError("Error at reading advisor " + advisorPool.Count);
-			_Reader.Close();
+			_Reader?.Close();
 		}
 
 		_Loaded=true;
@@ -140,7 +140,7 @@ public class AdvisorReader : MonoBehaviour {
 			_Reader.Close();
 		}
 		catch{
-			_Reader.Close();
+			_Reader?.Close();
 			Debug.LogError("Error reading index");
 		}
 	}

@@ -412,10 +412,13 @@ public class AdvisorUI : MonoBehaviour
         int i = 0;
         _Frame.enabled = b;
         _Red.enabled = b;
-        // The red and blue lamps always go back to their off sprites, even when b is true.
-        _Red.GetComponent<Image>().sprite = _RedOff;
+        // The red and blue lamps go back to their off sprites only when turned off, so a lamp lit
+        // by an earlier effect stays lit.
+        if (!b)
+            _Red.GetComponent<Image>().sprite = _RedOff;
         _Blue.enabled = b;
-        _Blue.GetComponent<Image>().sprite = _BlueOff;
+        if (!b)
+            _Blue.GetComponent<Image>().sprite = _BlueOff;
         foreach (Image image in _Icons)
         {
             // An icon is only recoloured grey when its enabled state actually changes. Turning on

@@ -86,14 +86,15 @@ public class ArmyManager : MonoBehaviour{
     }
 
     /// <summary>
-    /// Multiplies the offer by 1, 2, 3... until its difficulty falls below dif; returns that
-    /// multiplier. The NPC is marked dead and the battle target cleared whatever the offer is.
+    /// Multiplies the offer by 1, 2, 3... until its difficulty falls below dif, or to the lowest
+    /// difficulty, 1; returns that multiplier, 0 for an offer of nothing. The NPC is marked dead
+    /// and the battle target cleared whatever the offer is.
     /// </summary>
     public int GetParlayOffer(int good, int dif)
     {
         int i = 1;
         int j = 8;
-        while(j >= dif)
+        while(j >= dif && j > 1 && good > 0)
         {
             j = ParlayDifficulty(good*i);
             i++;

@@ -21,6 +21,7 @@ public class AudioManager : MonoBehaviour
     protected int _Enemies;
 
     protected bool _SoundOff;
+    protected int _Timers;
 
     protected string _Narrator = "Audio/Narrator/";
     protected string _Storm = "Audio/Storm/";
@@ -109,12 +110,13 @@ public class AudioManager : MonoBehaviour
 
     public void PlaySound(string file, string type)
     {
+        GameObject audio = null;
         try
         {
-            GameObject audio = Instantiate(_AudioSource, transform) as GameObject;
+            audio = Instantiate(_AudioSource, transform) as GameObject;
             // A missing clip leaves clip null, so clip.length throws after the object was already
-            // spawned and started.
-            AudioClip clip = Resources.Load<AudioClip>("Audio/" + type + "\\" + file);
+            // spawned and started; the catch destroys it.
+            AudioClip clip = Resources.Load<AudioClip>("Audio/" + type + "/" + file);
 
             audio.GetComponent<AudioSource>().clip = clip;
             audio.GetComponent<AudioSource>().Play();
@@ -122,13 +124,15 @@ public class AudioManager : MonoBehaviour
         }
         catch
         {
-            Debug.LogError("Cannot find audio file at Audio/" + type + "\\" + file);
+            Debug.LogError("Cannot find audio file at Audio/" + type + "/" + file);
+            Destroy(audio);
         }
     }
 
     public void StopSound()
     {
-        _SoundOff = true;
+        // Only a running timer takes the request, so with none running there is nothing to stop.
+        _SoundOff = _Timers > 0;
     }
 
     /// <summary>
@@ -148,6 +152,7 @@ public class AudioManager : MonoBehaviour
             }
         }
 
+        _Timers++;
         while(current < t)
         {
             // One running timer takes the stop request: it jumps to the end and clears the flag,
@@ -160,6 +165,11 @@ public class AudioManager : MonoBehaviour
 
             current += Time.deltaTime;
             yield return null;
+        }
+        // The last running timer drops a request that none took.
+        if (--_Timers == 0)
+        {
+            _SoundOff = false;
         }
 
         StartCoroutine(FadeOutAudio(g));

@@ -817,10 +817,10 @@ public class CaravanInventoryManager : MonoBehaviour
     {
         SetMaxWeight();
         float x = curWeight;
-        // item1Value is weighed with item2's unit weight and item2Value with item1's, so the
-        // pairing of names and amounts matters to callers.
-        x += GetGoodWeight(item2) * item1Value;
-        x -= GetGoodWeight(item1) * item2Value;
+        // item1 is given up and item2 taken on, each amount weighed with its own item's unit
+        // weight.
+        x += GetGoodWeight(item2) * item2Value;
+        x -= GetGoodWeight(item1) * item1Value;
         // Returns 1 if the load after trading fits within maxWeight, else 0. Animal weights are
         // negative, so taking on animals lowers x.
         if (x <= maxWeight)

@@ -163,9 +163,8 @@ public class DestinyManager : MonoBehaviour
 
         if (AdvisorManager.Instance().advisors.Count > 4)
         {
-            // The loop index rises while items are removed; if RemoveAdvisor shrinks the list,
-            // every other extra advisor survives.
-            for (int i = 4; i < AdvisorManager.Instance().advisors.Count; i++)
+            // Walks backwards, since RemoveAdvisor shrinks the list.
+            for (int i = AdvisorManager.Instance().advisors.Count - 1; i >= 4; i--)
             {
                 AdvisorManager.Instance().RemoveAdvisor(i);
             }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -57,9 +58,9 @@ public class DialogueManager : MonoBehaviour {
         }
         _CurrentEvent = eventName;
         _UsedIDs = new List<string>();
-        // FindFile returns null when the file is missing or unreadable, so the loop below would
-        // throw on _TestDialogue.Length.
-        _TestDialogue = _DialogueReader.FindFile(eventName);
+        // FindFile returns null when the file is missing or unreadable; that event has no
+        // dialogue.
+        _TestDialogue = _DialogueReader.FindFile(eventName) ?? new DialogueReader.SilkSpeak[0];
         numOfAdvisors = 0;
         for (int i = 0; i < AdvisorManager.Instance().advisors.Count; i++) {
             AdvisorManager.Instance().advisors[i].dialogue = string.Empty;
@@ -83,10 +84,22 @@ public class DialogueManager : MonoBehaviour {
         }
         if (numOfAdvisors == 0) {
             Debug.LogError("No Advisors Have Dialogue");
-            EventManager.Instance().NotifyDeactivateAdvisors();
+            StartCoroutine(NoDialogue());
             return;
         }
         EventManager.Instance().NotifyActivateAdvisors(ChooseAdvisors());
+    }
+
+    /// <summary>
+    /// Ends an event that no advisor speaks in the next frame, once every handler of the event has
+    /// run; no advisor was shown, so the input state stays as it is.
+    /// </summary>
+    protected IEnumerator NoDialogue() {
+        yield return null;
+        eventOn = false;
+        InputManager.PlayState state = InputManager.Instance().currentState;
+        EventManager.Instance().NotifyDeactivateAdvisors();
+        InputManager.Instance().currentState = state;
     }
 
     /// <summary>

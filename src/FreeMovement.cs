@@ -272,9 +272,9 @@ public class FreeMovement : TouchInputBase
     /// </summary>
     protected void CheckOrthogonal()
     {
-        // Ceil and the 360 wrap map tiny float errors such as 359.9999 back to 0. Integer division
-        // then gives the octant, so 135 becomes 3.
-        int a = Mathf.CeilToInt(_playerTransform.rotation.eulerAngles.y);
+        // Rounding and the 360 wrap map tiny float errors such as 359.9999 or 90.0001 to the right
+        // angle. Integer division then gives the octant, so 135 becomes 3.
+        int a = Mathf.RoundToInt(_playerTransform.rotation.eulerAngles.y);
         if (a == 360)
         {
             a = 0;

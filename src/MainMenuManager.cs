@@ -493,6 +493,8 @@ public class MainMenuManager : MonoBehaviour
 
                         if (_GameNo > 0 && _GameNo <= 4)
                         {
+                            // No more input is read while the screen fades into the game.
+                            inPlay = true;
                             SaveLoad.Instance()._GameNo = _GameNo;
                             StartCoroutine(FadeIn("MainGame"));
                         }
@@ -582,7 +584,7 @@ public class MainMenuManager : MonoBehaviour
                     if (AreYouSure == true && AreYouSureAnswer == true)
                     {
                         AreYouSure = false;
-                        inPlay = false;
+                        inPlay = true;
                         SaveLoad.Instance()._GameNo = menuValue + 1;
                         SaveLoad.Instance()._FileNo = 1;
                         SaveLoad.Instance()._MetaData._GameDetails[menuValue] = new MetaData.GameDetails(string.Empty, string.Empty, string.Empty);
@@ -630,7 +632,7 @@ public class MainMenuManager : MonoBehaviour
                         return;
                     }
 
-                    inPlay = false;
+                    inPlay = true;
                     StartCoroutine(FadeIn("LoadGame"));
                 }
 

@@ -156,7 +156,7 @@ public class MapHolder : MonoBehaviour
     {
         Vector2 testVector = new Vector2(target.transform.position.x, target.transform.position.z);
         int index = GetIndex(testVector);
-        MapData newMapData = new MapData(index, Mathf.RoundToInt(xy.x), Mathf.RoundToInt(xy.y), MapLoader.Instance()._MapData[index]);
+        MapData newMapData = new MapData(index, Mathf.RoundToInt(xy.x), Mathf.RoundToInt(xy.y), GetLocationType(testVector));
 
         target.transform.parent.name = "MapIndex: " + index;
         target.name = "Location(" + target.transform.parent.position.x + "," + target.transform.parent.position.z + ")";
@@ -295,19 +295,19 @@ public class MapHolder : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks a random offset on a square ring spaces tiles out and moves the caravan there; for
-    /// spaces = 2 the loops yield 8 + 4 = 12 offsets, and for spaces = 1 only 4.
+    /// Picks a random offset on a square ring spaces tiles out and moves the caravan there; the
+    /// loops yield all 8 × spaces offsets, 8 for spaces = 1.
     /// </summary>
     public void Lost(int spaces)
     {
         _PlayerPos = GetPlayerPos();
         List<Vector2> temp = new List<Vector2>();
-        for(int i = -spaces; i< spaces; i++)
+        for(int i = -spaces; i<= spaces; i++)
         {
             temp.Add(new Vector2(i, spaces));
             temp.Add(new Vector2(i, -spaces));
         }
-        for (int i = -spaces + 1; i < spaces-1; i++)
+        for (int i = -spaces + 1; i < spaces; i++)
         {
             temp.Add(new Vector2(spaces, i));
             temp.Add(new Vector2(-spaces, i));
@@ -432,8 +432,9 @@ public class MapHolder : MonoBehaviour
         {
             foreach (KeyValuePair<string, SettlementData> x in _VisitedSettlements)
             {
-                // int.Parse throws unless the second key character is a digit.
-                if (int.Parse(string.Empty + x.Key[1]) >= 3)
+                // Keys whose second character is not a digit, such as the dummy data's, are
+                // skipped.
+                if (int.TryParse(string.Empty + x.Key[1], out int tier) && tier >= 3)
                 {
                     // The culture comes from the loaded settlement table, so the key must also
                     // exist in MapLoader._SettlementData.
@@ -507,13 +508,15 @@ public class MapHolder : MonoBehaviour
         List<Color> colorList = new List<Color>();
 
         // Builds one colour per map cell in index order: the cell's first two characters select a
-        // location type, and an empty cell is black.
+        // location type, and an empty cell or an unknown type is black.
         for (int i = 0; i < MapLoader.Instance()._MapData.Count; i++)
         {
             if (MapLoader.Instance()._MapData[i] != string.Empty)
             {
                 if (MapLoader.Instance()._LocationData.ContainsKey(MapLoader.Instance()._MapData[i].Substring(0, 2)))
                     colorList.Add(MapLoader.Instance()._LocationData[MapLoader.Instance()._MapData[i].Substring(0, 2)].mapColor);
+                else
+                    colorList.Add(Color.black);
             }
             else
                 colorList.Add(Color.black);

@@ -152,7 +152,7 @@ public class MapLoader : MonoBehaviour
         }
         catch
         {
-            _reader.Close();
+            _reader?.Close();
             Debug.LogError("Fatal Map reading error!");
         }
 
@@ -184,7 +184,7 @@ public class MapLoader : MonoBehaviour
         }
         catch
         {
-            _reader.Close();
+            _reader?.Close();
             Debug.LogError("Fatal MapFeatures reading error!");
         }
 
@@ -213,7 +213,7 @@ public class MapLoader : MonoBehaviour
 
         catch
         {
-            _reader.Close();
+            _reader?.Close();
             Debug.Log("Fatal Location Reader Error");
         }
 
@@ -242,7 +242,7 @@ public class MapLoader : MonoBehaviour
 
         catch
         {
-            _reader.Close();
+            _reader?.Close();
             Debug.Log("Fatal Troop Reader Error");
         }
 
@@ -270,7 +270,7 @@ public class MapLoader : MonoBehaviour
 
         catch
         {
-            _reader.Close();
+            _reader?.Close();
             Debug.Log("Fatal Npc Reader Error");
         }
 

@@ -59,6 +59,7 @@ public class PortraitStatus : MonoBehaviour
         {
             StopCoroutine(c);
         }
+        coroutines.Clear();
 
         for (int i = 0; i < _fadeImages.Length; i++)
         {

@@ -343,7 +343,8 @@ public class RosterMenu : MonoBehaviour
 						break;
 					case "Advisor":
 						// Looks up the advisor the same way SetupAdvisorStall does, via stock as
-						// child index.
+						// child index, and skips a stall past the settlement's children as it does.
+						if(settlement.GetComponent<Settlement>()._SettlementData.stalls[angle].stock < settlement.transform.childCount)
 						EventManager.Instance().NotifySilkSpeakEvent("Caravanserai" + settlement.transform.GetChild(settlement.GetComponent<Settlement>()._SettlementData.stalls[angle].stock).GetComponent<AdvisorStatus>().advisorClass.ToString());
 						break;
 					default:

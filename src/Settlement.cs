@@ -358,10 +358,11 @@ public class Settlement : MonoBehaviour
                 _SettlementData.stalls[i] = new SettlementData.Stall(_SettlementData.stalls[i].type, Mathf.Clamp(_SettlementData.stalls[i].stock - amount, 0, _SettlementData.stalls[i].stock + amount));
             }
         }
-        // The first change after a restock records the day so CheckSupplies can restock later.
+        // The first change after a restock records the day so CheckSupplies can restock later;
+        // the first day counts as 1, since 0 means fully stocked.
         if(_SettlementData.day <= 0)
         {
-            _SettlementData.day = TimeOfDay.Instance()._DaysElapsed;
+            _SettlementData.day = Mathf.Max(1, TimeOfDay.Instance()._DaysElapsed);
             _NeedsSupplies = true;
         }
         //Saving current state of settlement
@@ -404,6 +405,9 @@ public class Settlement : MonoBehaviour
         else
         {
             _SettlementData = data;
+            _SettlementData.stalls = new List<SettlementData.Stall>(data.stalls);
+            // A reused tile drops the portraits of the town it showed before.
+            portraits.Clear();
             _SettlementData.atWar = CaravanInventoryManager.Instance().AtWar(_SettlementData.culture);
             GetComponent<LookAtPlayer>()._Bannered = false;
             _SettlementData.captured = false;
@@ -498,8 +502,7 @@ public class Settlement : MonoBehaviour
             GameObject temp = Instantiate(_AdvisorTemplate, transform.position, Quaternion.identity, transform);
             AdvisorStatus ad = temp.GetComponent<AdvisorStatus>();
             AdvisorManager.Instance().GetAdvisor(ad);
-            // Rerolls until the portrait is unused in this town; if every portrait is taken this
-            // never ends.
+            // Rerolls until the portrait is unused among this town's advisors.
             while (portraits.Contains(ad.portrait.name))
             {
                 AdvisorManager.Instance().GetAdvisor(ad);
@@ -554,11 +557,13 @@ public class Settlement : MonoBehaviour
         if (TimeOfDay.Instance()._DaysElapsed - _SettlementData.day > _SupplyLength)
         {
             SettlementData temp = MapLoader.Instance()._SettlementData[_SettlementData.id];
-            // The stall list is assigned from the loaded data, not copied, so later edits also
-            // change MapLoader's entry.
-            _SettlementData.stalls = temp.stalls;
+            // The stall list is copied from the loaded data, so later edits leave MapLoader's entry
+            // full for the next restock.
+            _SettlementData.stalls = new List<SettlementData.Stall>(temp.stalls);
             if (_SettlementData.hire > 0)
             {
+                // The old advisors are replaced, so their portraits are free again.
+                portraits.Clear();
                 int tempAdvisorID = 0;
                 for (int i = 0; i < _SettlementData.stalls.Count; i++)
                 {

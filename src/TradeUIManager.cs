@@ -158,7 +158,7 @@ public class TradeUIManager : MonoBehaviour
             _Amount = Mathf.Min(_Amount, _Town.GetStock(_Get));
         }
         while (_Amount > 0 && (Cost > CaravanInventoryManager.Instance().GetInventorySize(_Give)
-            || CaravanInventoryManager.Instance().Carry(_Give, _Amount, _Get, Cost) == 0))
+            || CaravanInventoryManager.Instance().Carry(_Give, Cost, _Get, _Amount) == 0))
         {
             _Amount--;
         }

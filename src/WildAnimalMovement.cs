@@ -47,8 +47,8 @@ public class WildAnimalMovement : MonoBehaviour
     protected void OnNpcInaction()
     {
         // Snaps to whole tiles after each move so the equality checks against the player position
-        // hold; CeilToInt rounds a drift of 3.0001 up to 4.
-        transform.position = new Vector3(Mathf.CeilToInt(transform.position.x), 0f, Mathf.CeilToInt(transform.position.z));
+        // hold; RoundToInt takes a drift of 3.0001 back to 3.
+        transform.position = new Vector3(Mathf.RoundToInt(transform.position.x), 0f, Mathf.RoundToInt(transform.position.z));
         _CurrentPos = transform.position;
         if(_dead == true || _deaded == true)
         {

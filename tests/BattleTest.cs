@@ -19,7 +19,7 @@ public class BattleTest
         // Oyun leads the caravan away; the bandits stay until it steps back onto them.
         screen = Game.Play("hold 1 2");
         Assert.Contains("state: Game", screen);
-        Assert.Contains("caravan: (26, 36)", screen);
+        Assert.Contains("caravan: (26, 34)", screen);
         Assert.Contains("npc: Bandits (27, 35)", screen);
         Assert.Contains("state: Advisor", Game.Play("down\nwait 2\nup\nwait 2"));
 
@@ -36,13 +36,13 @@ public class BattleTest
         Random.InitState(1);
         // Oyun the guide and Julia the merchant march north-east on Merv; Oyun falls back from the raiders.
         Game.Play(Game.NewGame("enter", "3", "enter") + "\nup\nwait 2\nright\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2\nhold 1 2\nwait 2");
-        // Julia buys off the town guard, east.
-        string screen = Game.Play("left\nwait 1\nleft\nwait 1\nleft\nwait 1\nup\nwait 2\nhold 2 2");
+        // Julia buys off the town guard, south-east.
+        string screen = Game.Play("down\nwait 1\nright\nwait 1\nup\nwait 2\nhold 2 2");
         Assert.DoesNotContain("npc: Town Guard", screen);
         Assert.Contains("npc: Raiders", screen);
 
         // The night's camp, then west and south, out of reach.
-        screen = Game.Play("right\nwait 1\nright\nwait 1\nup\nwait 2\nhold 1 2\nwait 2\nup\nwait 2\nright\nwait 1\nright\nwait 1\nup\nwait 2\nup\nwait 2\nleft\nwait 1\nleft\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2");
+        screen = Game.Play("right\nwait 1\nup\nwait 2\nhold 1 2\nwait 2\nup\nwait 2\nright\nwait 1\nright\nwait 1\nup\nwait 2\nup\nwait 2\nleft\nwait 1\nleft\nwait 1\nup\nwait 2\nup\nwait 2\nup\nwait 2\nup\nwait 2");
         Assert.Contains("caravan: (34, 30)", screen);
         Assert.DoesNotContain("npc: Raiders", screen);
     }

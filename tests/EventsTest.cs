@@ -73,7 +73,9 @@ public class EventsTest
     public void J9RepeatableShrineAnswersWithTheErrorEventUntilTheNight()
     {
         Begin("4");
-        string screen = Game.Play(ToTravellersRest);
+        // An event with no script ends at once, and the shrine's event still runs.
+        EventManager.Instance().NotifySilkSpeakEvent("Missing");
+        string screen = Game.Play("wait 1\n" + ToTravellersRest);
         Assert.Contains("text TownName: Travellers Rest", screen);
         Assert.Contains("text SpeechText: \"Travellers before us marked the road here.", screen);
         Game.Play("hold 1 2\nwait 2");

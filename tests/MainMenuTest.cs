@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -30,5 +31,30 @@ public class MainMenuTest
         Assert.False(Application.HasQuit);
         Game.Play("up\nenter");
         Assert.True(Application.HasQuit);
+    }
+
+    [Fact]
+    public void AMissingTableIsLoggedAndTheOtherTablesStillLoad()
+    {
+        Game.Start();
+        AdvisorReader reader = new GameObject().AddComponent<AdvisorReader>();
+        Kit.Set(reader, "advisorFileName", "/Missing.csv");
+        reader.ReadAdvisors();
+        Assert.True(reader._Loaded);
+
+        string map = Path.Combine(Application.streamingAssetsPath, "Map.csv");
+        File.Move(map, map + ".away");
+        try
+        {
+            MapLoader loader = new GameObject().AddComponent<MapLoader>();
+            loader.LoadMap();
+            Assert.Empty(loader._MapData);
+            Assert.NotEmpty(loader._SettlementData);
+            Assert.NotEmpty(loader._NpcData);
+        }
+        finally
+        {
+            File.Move(map + ".away", map);
+        }
     }
 }

@@ -37,6 +37,13 @@ public class TownsTest
         screen = Game.Play(Turn3 + "enter\nwait 2\nhold 2 2");
         Assert.Contains("text Provisions: 80", screen);
         Assert.Contains("text Stock1: In Stock: 80", screen);
+
+        // Five days on, the caravan steps off and back: every stall is full again.
+        TimeOfDay.Instance()._DaysElapsed += 5;
+        screen = Game.Play("roster\nwait 1\nup\nwait 2\ndown\nwait 2\nup\nwait 3\nroster\nwait 1");
+        Assert.Contains("text Stock1: In Stock: 100", screen);
+        Assert.Contains("text Stock6: In Stock: 10", screen);
+        Assert.Contains("text Stock7: In Stock: 50", screen);
     }
 
     [Fact]
