@@ -92,14 +92,14 @@ public class DialogueManager : MonoBehaviour {
 
     /// <summary>
     /// Ends an event that no advisor speaks in the next frame, once every handler of the event has
-    /// run; no advisor was shown, so the input state stays as it is.
+    /// run, as a choice would end it; no advisor was shown, so the input state stays as it is.
     /// </summary>
     protected IEnumerator NoDialogue() {
         yield return null;
-        eventOn = false;
         InputManager.PlayState state = InputManager.Instance().currentState;
         EventManager.Instance().NotifyDeactivateAdvisors();
         InputManager.Instance().currentState = state;
+        EventManager.Instance().NotifyEventEnd();
     }
 
     /// <summary>
