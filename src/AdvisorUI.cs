@@ -100,8 +100,8 @@ public class AdvisorUI : MonoBehaviour
 
         // These run even on a duplicate that is being destroyed. OnDestroy removes them again, so
         // the duplicate's handlers do not stay subscribed.
-        EventManager.Instance().onActivateAdvisors += new EventManager.OnActivateAdvisors(OnActivateAdvisors);
-        EventManager.Instance().onDeactivateAdvisors += new EventManager.OnDeactivateAdvisors(OnDeactivateAdvisors);
+        EventManager.Instance().onActivateAdvisors += OnActivateAdvisors;
+        EventManager.Instance().onDeactivateAdvisors += OnDeactivateAdvisors;
 
         // This replaces the four-slot array created in the field initializer. Slot order follows
         // the child order in the hierarchy.
@@ -468,7 +468,7 @@ public class AdvisorUI : MonoBehaviour
 
     private void OnDestroy()
     {
-        EventManager.Instance().onActivateAdvisors -= new EventManager.OnActivateAdvisors(OnActivateAdvisors);
-        EventManager.Instance().onDeactivateAdvisors -= new EventManager.OnDeactivateAdvisors(OnDeactivateAdvisors);
+        EventManager.Instance().onActivateAdvisors -= OnActivateAdvisors;
+        EventManager.Instance().onDeactivateAdvisors -= OnDeactivateAdvisors;
     }
 }

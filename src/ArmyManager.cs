@@ -74,7 +74,7 @@ public class ArmyManager : MonoBehaviour{
     {
         // Same banding as GetDifficulty, with goods offered against the troop price instead of
         // fighters.
-        float _Difference = ((float)good / (float)(good + _TroopData.price));
+        float _Difference = (float)good / (good + _TroopData.price);
         for(int i = _DifficultyLevels.Length -1; i >= 0 ; i--)
         {
             if(_Difference <= _DifficultyLevels[i])

@@ -113,7 +113,7 @@ public class AudioManager : MonoBehaviour
         GameObject audio = null;
         try
         {
-            audio = Instantiate(_AudioSource, transform) as GameObject;
+            audio = Instantiate(_AudioSource, transform);
             // A missing clip leaves clip null, so clip.length throws after the object was already
             // spawned and started; the catch destroys it.
             AudioClip clip = Resources.Load<AudioClip>("Audio/" + type + "/" + file);
@@ -192,8 +192,8 @@ public class AudioManager : MonoBehaviour
 
     public void PlayStorm(string file)
     {
-        _StormObject = Instantiate(_AudioSource, transform) as GameObject;
-        _StormObject.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(string.Empty + _Storm + file);
+        _StormObject = Instantiate(_AudioSource, transform);
+        _StormObject.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(_Storm + file);
         _StormObject.GetComponent<AudioSource>().loop = true;
         _StormObject.GetComponent<AudioSource>().Play();
     }
@@ -259,8 +259,8 @@ public class AudioManager : MonoBehaviour
 
         if (_ThreatAudio == null)
         {
-            _ThreatAudio = Instantiate(_AudioSource, transform) as GameObject;
-            _ThreatAudio.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(string.Empty + _Music + i);
+            _ThreatAudio = Instantiate(_AudioSource, transform);
+            _ThreatAudio.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(_Music + i);
             _ThreatAudio.GetComponent<AudioSource>().loop = true;
             _ThreatAudio.GetComponent<AudioSource>().Play();
         }

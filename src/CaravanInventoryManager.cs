@@ -97,7 +97,7 @@ public class CaravanInventoryManager : MonoBehaviour
             SetMaxWeight();
             // Rounds to one decimal place: 1234 of 2000 is 61.7. With maxWeight at 0 the float
             // division yields NaN or infinity rather than throwing.
-            return Mathf.Round((((float)curWeight / (float)maxWeight)) * 1000)/10;
+            return Mathf.Round((float)curWeight / maxWeight * 1000)/10;
         }
     }
     /// <summary>
@@ -999,7 +999,7 @@ public class CaravanInventoryManager : MonoBehaviour
             // An unknown culture changes no reputation but still posts a notice and, if the amount
             // is positive, still fires the befriend and ally events.
             default:
-                Debug.LogError(string.Empty + culture + " is not a valid culture");
+                Debug.LogError(culture + " is not a valid culture");
                 break;
         }
         TradeUIManager.Instance().AddNotification(reputation + empire + operand, TradeUIManager.Goods.None, Color.white);
@@ -1030,7 +1030,7 @@ public class CaravanInventoryManager : MonoBehaviour
             case "Han":
                 return _HanRep;
             default:
-                Debug.LogError(string.Empty + culture + " is not a valid culture");
+                Debug.LogError(culture + " is not a valid culture");
                 return 0;
         }
     }

@@ -444,7 +444,7 @@ public class DestinyManager : MonoBehaviour
 
         for(int i = 0; i < text.Length; i++)
         {
-            if(string.Empty + text[i] == " ")
+            if(text[i] == ' ')
             {
                 l++;
                 // For "a b c d e f" the fourth space breaks, giving "a b c d" then "e f".

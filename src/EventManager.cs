@@ -164,8 +164,8 @@ public class EventManager : MonoBehaviour
         }
         else if (_eventManager != this)
         {
-            Debug.LogWarning("Removing duplicate 'EventManager': " + base.name);
-            Destroy(base.gameObject);
+            Debug.LogWarning("Removing duplicate 'EventManager': " + name);
+            Destroy(gameObject);
         }
     }
 

@@ -49,7 +49,7 @@ public class InputManager : MonoBehaviour
     {
         get
         {
-            return (_MaxY * ((float) Mathf.Atan(_RateX * x) / (float) Mathf.PI * 2));
+            return (_MaxY * (Mathf.Atan(_RateX * x) / Mathf.PI * 2));
         }
     }
 

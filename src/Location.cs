@@ -30,7 +30,7 @@ public class Location : MonoBehaviour
     protected GameObject floor;
     void Start()
     {
-        EventManager.Instance().onArrangeMap += new EventManager.OnArrangeMap(OnArrangeMap);
+        EventManager.Instance().onArrangeMap += OnArrangeMap;
     }
 
     /// <summary>
@@ -244,6 +244,6 @@ public class Location : MonoBehaviour
 
     private void OnDestroy()
     {
-        EventManager.Instance().onArrangeMap -= new EventManager.OnArrangeMap(OnArrangeMap);
+        EventManager.Instance().onArrangeMap -= OnArrangeMap;
     }
 }
