@@ -546,8 +546,7 @@ public class CaravanInventoryManager : MonoBehaviour
     /// <returns></returns>
     public int Supplies(int days, int advisors)
     {
-        int go = days * (advisors + _Guards);
-        return go;
+        return days * (advisors + _Guards);
     }
     /// <summary>
     /// Returns the amount of the specified item
@@ -558,20 +557,20 @@ public class CaravanInventoryManager : MonoBehaviour
     {
         // Uses Contains rather than equality, so a combined key such as "Advisors,Guards" sums
         // several counts.
-        int go = 0;
-        if (item.Contains("Silver")) { go += _Silver; }
-        if (item.Contains("Provisions")) { go += _Provisions; }
-        if (item.Contains("Silk")) { go += _Silk; }
-        if (item.Contains("Spices")) { go += _Spices; }
-        if (item.Contains("Wool")) { go += _Wool; }
-        if (item.Contains("Sheep")) { go += _Sheep; }
-        if (item.Contains("Goats")) { go += _Goats; }
-        if (item.Contains("Camels")) { go += _Camels; }
-        if (item.Contains("Horses")) { go += _Horses; }
-        if (item.Contains("Oxen")) { go += _Oxen; }
-        if (item.Contains("Guards")) { go += _Guards; }
-        if (item.Contains("Advisors")) { go += AdvisorManager.Instance().advisors.Count; }
-        return go;
+        int total = 0;
+        if (item.Contains("Silver")) { total += _Silver; }
+        if (item.Contains("Provisions")) { total += _Provisions; }
+        if (item.Contains("Silk")) { total += _Silk; }
+        if (item.Contains("Spices")) { total += _Spices; }
+        if (item.Contains("Wool")) { total += _Wool; }
+        if (item.Contains("Sheep")) { total += _Sheep; }
+        if (item.Contains("Goats")) { total += _Goats; }
+        if (item.Contains("Camels")) { total += _Camels; }
+        if (item.Contains("Horses")) { total += _Horses; }
+        if (item.Contains("Oxen")) { total += _Oxen; }
+        if (item.Contains("Guards")) { total += _Guards; }
+        if (item.Contains("Advisors")) { total += AdvisorManager.Instance().advisors.Count; }
+        return total;
     }
     /// <summary>
     /// Returns the speed of the caravan
@@ -735,7 +734,7 @@ public class CaravanInventoryManager : MonoBehaviour
     /// <returns></returns>
     public string GetInventory()
     {
-        string s = "Silver: " + _Silver + "\n"
+        return "Silver: " + _Silver + "\n"
                   + "Provisions: " + _Provisions + "\n"
                   + "Silk: " + _Silk + "\n"
                   + "Spices: " + _Spices + "\n"
@@ -746,7 +745,6 @@ public class CaravanInventoryManager : MonoBehaviour
                   + "Horses: " + _Horses + "\n"
                   + "Oxen: " + _Oxen + "\n"
                   + "Guards: " + _Guards + "\n";
-        return s;
     }
     /// <summary>
     /// Sets the max weight the caravan can carry
@@ -788,20 +786,20 @@ public class CaravanInventoryManager : MonoBehaviour
             case "Sheep":
                 // Negative values mean an animal adds capacity. Goods and people weigh 1 per unit
                 // by the default case.
-                return -20;
+                return -_SheepWeight;
             case "Goat":
             case "Goats":
-                return -50;
+                return -_GoatWeight;
             case "Horse":
             case "Horses":
                 // Example with walkers present: a horse frees 200 of capacity but seats a 150
                 // rider, for a net -50.
-                return -200 + humanWeight;
+                return -_HorseWeight + humanWeight;
             case "Camel":
             case "Camels":
-                return -900 + humanWeight * 2;
+                return -_CamelWeight + humanWeight * 2;
             case "Oxen":
-                return -2000 + humanWeight * 2;
+                return -_OxenWeight + humanWeight * 2;
             default: return 1;
         }
     }
@@ -856,66 +854,53 @@ public class CaravanInventoryManager : MonoBehaviour
     /// <returns></returns>
     public string GetSpirit()
     {
-        string spirit = string.Empty;
         // Bands are checked in rising order, so each threshold is an exclusive upper bound. Only
         // spirit at 2 or above reaches "Beyond Bold".
-        if (this.spirit < 0.6)
+        if (spirit < 0.6)
         {
-            spirit = "Utterly Forlorn";
-            return spirit;
+            return "Utterly Forlorn";
         }
-        if (this.spirit < 0.7)
+        if (spirit < 0.7)
         {
-            spirit = "Extremely Forlorn";
-            return spirit;
+            return "Extremely Forlorn";
         }
-        if (this.spirit < 0.8)
+        if (spirit < 0.8)
         {
-            spirit = "Very Forlorn";
-            return spirit;
+            return "Very Forlorn";
         }
-        if (this.spirit < 0.9)
+        if (spirit < 0.9)
         {
-            spirit = "Quite Forlorn";
-            return spirit;
+            return "Quite Forlorn";
         }
-        if (this.spirit < 1)
+        if (spirit < 1)
         {
-            spirit = "Unsettled";
-            return spirit;
+            return "Unsettled";
         }
-        if (this.spirit < 1.1)
+        if (spirit < 1.1)
         {
-            spirit = "Contented";
-            return spirit;
+            return "Contented";
         }
-        if (this.spirit < 1.2)
+        if (spirit < 1.2)
         {
-            spirit = "Bold";
-            return spirit;
+            return "Bold";
         }
-        if (this.spirit < 1.4)
+        if (spirit < 1.4)
         {
-            spirit = "Quite Bold";
-            return spirit;
+            return "Quite Bold";
         }
-        if (this.spirit < 1.6)
+        if (spirit < 1.6)
         {
-            spirit = "Very Bold";
-            return spirit;
+            return "Very Bold";
         }
-        if (this.spirit < 1.8)
+        if (spirit < 1.8)
         {
-            spirit = "Extremely Bold";
-            return spirit;
+            return "Extremely Bold";
         }
-        if (this.spirit < 2)
+        if (spirit < 2)
         {
-            spirit = "Utterly Bold";
-            return spirit;
+            return "Utterly Bold";
         }
-        spirit = "Beyond Bold";
-        return spirit;
+        return "Beyond Bold";
     }
 
     /// <summary>
@@ -1206,8 +1191,7 @@ public class CaravanInventoryManager : MonoBehaviour
     {
         // The array order is the save layout that SetInventory reads back, and it differs from the
         // field declaration order.
-        int[] x = new int[11] { _Provisions, _Silver, _Silk, _Spices, _Wool, _Horses, _Camels, _Oxen, _Sheep, _Goats, _Guards };
-        return x;
+        return new int[11] { _Provisions, _Silver, _Silk, _Spices, _Wool, _Horses, _Camels, _Oxen, _Sheep, _Goats, _Guards };
     }
     /// <summary>
     /// Returns the caravan's inventory from a list
@@ -1237,8 +1221,7 @@ public class CaravanInventoryManager : MonoBehaviour
     {
         // The order is Roman, Parthian, Kushan, Han, Nomad, and SetAllReputation reads it back in
         // that order.
-        int[] x = new int[5] { _RomanRep, _ParthianRep, _KushanRep, _HanRep, _NomadRep };
-        return x;
+        return new int[5] { _RomanRep, _ParthianRep, _KushanRep, _HanRep, _NomadRep };
     }
     /// <summary>
     /// Sets the reputations of the caravan

@@ -108,9 +108,7 @@ public class DialogueManager : MonoBehaviour {
     /// </summary>
     public bool BreakDownID(string id, int advisor) {
         bool passed = true;
-        string _id = id;
-        _id = _id.Replace(" OR ", "|");
-        string[] orConditions = _id.Split('|');
+        string[] orConditions = id.Replace(" OR ", "|").Split('|');
         for (int i = 0; i < orConditions.Length; i++) {
             passed = true;
             // An ID string already matched for an earlier advisor in this event is skipped, so
@@ -137,12 +135,11 @@ public class DialogueManager : MonoBehaviour {
     }
 
     public string[] SeperateConditions(string id) {
-        string _id = id;
         // Strips the first and last character, assuming each OR group is wrapped in parentheses,
         // e.g. "(a AND b)" becomes "a AND b".
-        _id = _id.Substring(1, _id.Length - 2);
-        _id = _id.Replace(" AND ", "|");
-        string[] seperatedConditions = _id.Split('|');
+        id = id.Substring(1, id.Length - 2);
+        id = id.Replace(" AND ", "|");
+        string[] seperatedConditions = id.Split('|');
         for (int i = 0; i < seperatedConditions.Length; i++) {
             if (seperatedConditions[i].Contains("NOT ")) {
                 seperatedConditions[i] = seperatedConditions[i].Replace("NOT ", string.Empty);

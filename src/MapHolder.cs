@@ -113,8 +113,7 @@ public class MapHolder : MonoBehaviour
 
     public Vector2 GetPlayerPos()
     {
-        Vector2 output = new Vector2(_Player.position.x, _Player.position.z);
-        return output;
+        return new Vector2(_Player.position.x, _Player.position.z);
     }
 
     public void ArrangeMap()
@@ -133,11 +132,9 @@ public class MapHolder : MonoBehaviour
 
     public int GetIndex(Vector2 target)
     {
-        int output = 0;
         // Row-major index: with xy.x = 1051, the point (3, 2) gives 3 + 2 × 1051 = 2105; MapData's
         // constructor reverses this.
-        output = Mathf.RoundToInt(Mathf.Round(target.x) + Mathf.Round(target.y) * xy.x);
-        return output;
+        return Mathf.RoundToInt(Mathf.Round(target.x) + Mathf.Round(target.y) * xy.x);
     }
 
     protected string GetLocationType(Vector2 index)
@@ -198,8 +195,7 @@ public class MapHolder : MonoBehaviour
         // null result.
         try
         {
-            Location output = _CurrentMap[GetIndex(target)].transform.GetChild(0).GetComponent<Location>();
-            return output;
+            return _CurrentMap[GetIndex(target)].transform.GetChild(0).GetComponent<Location>();
         }
         catch
         {
@@ -225,8 +221,7 @@ public class MapHolder : MonoBehaviour
 
     public float GetDistanceFromPlayer(Vector2 target)
     {
-        float output = Vector2.Distance(new Vector2(_Player.position.x, _Player.position.z), target);
-        return output;
+        return Vector2.Distance(new Vector2(_Player.position.x, _Player.position.z), target);
     }
 
     public void OutputSettlementData()

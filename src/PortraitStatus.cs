@@ -231,7 +231,7 @@ public class PortraitStatus : MonoBehaviour
         // The scale is reset once per fade image, and the result is the same each time.
         foreach(var i in _fadeImages)
         {
-            i.color = new Color(1, 1, 1, 1);
+            i.color = Color.white;
             _scale = 1.0f;
             SetImageScale();
         }

@@ -66,8 +66,7 @@ public class ShrineManager : MonoBehaviour
             EventManager.Instance().NotifySilkSpeakEvent("ErrorShrine");
             return;
         }
-        string temp = "Shrine" + _Type.ToString();
-        EventManager.Instance().NotifySilkSpeakEvent(temp);
+        EventManager.Instance().NotifySilkSpeakEvent("Shrine" + _Type.ToString());
         PlayNarration();
     }
     /// <summary>
@@ -151,11 +150,11 @@ public class ShrineManager : MonoBehaviour
     public void SetData(SettlementData data)
     {
         _SettlementData = data;
-       int tempNum = 1;
+       int shrineType;
        // The first character of the tile gives the type; if it is not a digit TryParse writes 0,
        // which matches no named type.
-       int.TryParse(""+ data.tile[0],out tempNum);
-       _Type = (ShrineType)tempNum;
+       int.TryParse(""+ data.tile[0],out shrineType);
+       _Type = (ShrineType)shrineType;
         if(MapHolder.Instance()._VisitedShrines.ContainsKey(data.id))
         {
             // Saved state replaces the loaded row, but the type still comes from the loaded tile.

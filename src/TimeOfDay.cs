@@ -55,7 +55,7 @@ public class TimeOfDay : MonoBehaviour
             int _prevColour = _colourIndex;
             // The clamp stops time past the last colour; rounding then picks the nearest colour,
             // e.g. time 4.6 shows colour 5.
-            _currentTime = Mathf.Clamp(_currentTime += timeAdvanced, 0f, _endOfDayTime);
+            _currentTime = Mathf.Clamp(_currentTime + timeAdvanced, 0f, _endOfDayTime);
             _colourIndex = Mathf.RoundToInt(_currentTime);
             StartCoroutine(ChangeColour(_colours[_prevColour], _colours[_colourIndex]));
         }

@@ -404,8 +404,7 @@ public class WildAnimalMovement : MonoBehaviour
 
     public int GetRandom()
     {
-        int _rand = Random.Range(0, 2);
-        return _rand;
+        return Random.Range(0, 2);
     }
 
     public bool CheckDestination(Vector2 dest)
