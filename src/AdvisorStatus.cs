@@ -40,9 +40,6 @@ public class AdvisorStatus : MonoBehaviour {
 
 	//For the Roster
 	public string description;
-	/// <summary>
-	/// The order field is not read or written in these files.
-	/// </summary>
 	public int order;
 
 	public int id; 

@@ -51,7 +51,7 @@ public class AdvisorUI : MonoBehaviour
 
     protected static AdvisorUI _advisorUI;
     protected InputManager.PlayState previousState;
-    protected PortraitStatus[] _portraits = new PortraitStatus[4];
+    protected PortraitStatus[] _portraits = new PortraitStatus[_NUM_PORTRAITS];
     protected Color _Pos = new Color(0, 192f/255f, 1f);
     protected Color _Neg = Color.red;
 
@@ -225,23 +225,23 @@ public class AdvisorUI : MonoBehaviour
 
         _speechBubbleText.text = AdvisorManager.Instance().advisors[portrait.advisor].dialogue;
 
-        string effectsAndDamount;
+        string effectName;
         // An effect written as "Name(a,b)" is split into "Name" and the list "a","b". The outer
-        // parentheses are dropped, so "Trade(Silk,Silver)" gives Dtype {"Silk","Silver"}. An
-        // effect with no parentheses keeps the Dtype from the previous effect, or a one-slot array
-        // holding null if it is the first.
-        string[] Dtype = new string[1];
+        // parentheses are dropped, so "Trade(Silk,Silver)" gives effectArgs {"Silk","Silver"}.
+        // An effect with no parentheses keeps the effectArgs from the previous effect, or a
+        // one-slot array holding null if it is the first.
+        string[] effectArgs = new string[1];
         foreach(var i in AdvisorManager.Instance().advisors[portrait.advisor].effects)
         {
-            effectsAndDamount = i;
+            effectName = i;
             if (i.Contains("("))
             {
-                effectsAndDamount = i.Substring(0, i.IndexOf("("));
-                Dtype = i.Substring(i.IndexOf("(")+1, i.Length - i.IndexOf("(")-2).Split(',');
+                effectName = i.Substring(0, i.IndexOf("("));
+                effectArgs = i.Substring(i.IndexOf("(")+1, i.Length - i.IndexOf("(")-2).Split(',');
             }
             
 
-            switch(effectsAndDamount)
+            switch(effectName)
             {
                 case "RosterReduce":
                 case "Reduce":
@@ -249,21 +249,22 @@ public class AdvisorUI : MonoBehaviour
                 case "ParlayOffer":
                     // A reduction is only marked when the caravan actually holds some of that
                     // good.
-                    if(CaravanInventoryManager.Instance().GetInventorySize(Dtype[0]) > 0)
+                    if(CaravanInventoryManager.Instance().GetInventorySize(effectArgs[0]) > 0)
                     {
                         ToggleIcons(true);
-                        // Each Dtype name must match a member of Icon exactly. Enum.Parse throws
-                        // on any other text, and the resulting value indexes _Icons and _Colors.
-                        _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[0])].color = _Neg;
-                        _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[0])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), Dtype[0])];
+                        // Each effectArgs name must match a member of Icon exactly. Enum.Parse
+                        // throws on any other text, and the resulting value indexes _Icons and
+                        // _Colors.
+                        _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])].color = _Neg;
+                        _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])];
                     }
                     break;
                 case "Gain":
                 case "RosterGain":
                 case "Inc":
                     ToggleIcons(true);
-                    _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[0])].color = _Pos;
-                    _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[0])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), Dtype[0])];
+                    _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])].color = _Pos;
+                    _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])];
                     break;
                 case "HireGuards":
                     ToggleIcons(true);
@@ -279,17 +280,17 @@ public class AdvisorUI : MonoBehaviour
                     ToggleIcons(true);
                     // The first good is the one given up and is shown red. The second is the one
                     // received and is shown blue.
-                    _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[0])].color = _Neg;
-                    _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[0])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), Dtype[0])];
-                    _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[1])].color = _Pos;
-                    _Icons[(int)System.Enum.Parse(typeof(Icon), Dtype[1])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), Dtype[1])];
+                    _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])].color = _Neg;
+                    _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), effectArgs[0])];
+                    _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[1])].color = _Pos;
+                    _Icons[(int)System.Enum.Parse(typeof(Icon), effectArgs[1])].transform.GetChild(0).GetComponent<Image>().sprite = _Colors[(int)System.Enum.Parse(typeof(Icon), effectArgs[1])];
                     break;
                 case "Spirit":
                     ToggleIcons(true);
                     // The last character of the amount is dropped before parsing, so "-5%" reads
                     // as -5. A negative amount lights the red lamp; zero or more lights the blue
                     // one.
-                    if(int.Parse(Dtype[0].Substring(0, Dtype[0].Length -1)) < 0)
+                    if(int.Parse(effectArgs[0].Substring(0, effectArgs[0].Length -1)) < 0)
                     {
                         _Red.GetComponent<Image>().sprite = _RedOn;
                     }

@@ -253,14 +253,14 @@ public class AudioManager : MonoBehaviour
     /// Counts enemies so that one loop serves any number of threats; the clip name is only read for
     /// the first one.
     /// </summary>
-    public void ThreatLoopStart(string i)
+    public void ThreatLoopStart(string file)
     {
         _Enemies++;
 
         if (_ThreatAudio == null)
         {
             _ThreatAudio = Instantiate(_AudioSource, transform);
-            _ThreatAudio.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(_Music + i);
+            _ThreatAudio.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(_Music + file);
             _ThreatAudio.GetComponent<AudioSource>().loop = true;
             _ThreatAudio.GetComponent<AudioSource>().Play();
         }

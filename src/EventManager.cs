@@ -264,10 +264,7 @@ public class EventManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The name is spelled this way; callers must use it as written.
-    /// </summary>
-    public void NoitfyRosterOpen(bool b)
+    public void NotifyRosterOpen(bool b)
     {
         if (onRosterOpen != null)
         {

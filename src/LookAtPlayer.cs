@@ -23,8 +23,8 @@ public class LookAtPlayer : MonoBehaviour {
     public float area;
     public float fadeInSpeed;
     protected Color col;
-    protected SpriteRenderer s;
-    protected float f;
+    protected SpriteRenderer spriteRenderer;
+    protected float fadeProgress;
 
     protected float alpha;
 
@@ -53,8 +53,8 @@ public class LookAtPlayer : MonoBehaviour {
         _playerTransform = GameObject.FindGameObjectWithTag("Player").transform;
         RotateToPlayer();
         SetOrder();
-        s = GetComponent<SpriteRenderer>();
-        col = s.color;
+        spriteRenderer = GetComponent<SpriteRenderer>();
+        col = spriteRenderer.color;
     }
     
     protected void OnMovementStart()
@@ -245,20 +245,20 @@ public class LookAtPlayer : MonoBehaviour {
     {
         SetOrder();
         RotateToPlayer();
-        f = 0f;
-        while (f < 1)
+        fadeProgress = 0f;
+        while (fadeProgress < 1)
         {
-            // f grows by frame time, so the fade lasts about one second; the final assignment
-            // below sets alpha to exactly 1 after f overshoots.
-            f += Time.deltaTime;
-            s.color = new Color(col.r, col.g, col.b, f);
+            // fadeProgress grows by frame time, so the fade lasts about one second; the final
+            // assignment below sets alpha to exactly 1 after fadeProgress overshoots.
+            fadeProgress += Time.deltaTime;
+            spriteRenderer.color = new Color(col.r, col.g, col.b, fadeProgress);
             if (_Bannered)
             {
-                _Banner.GetChild(0).GetComponent<SpriteRenderer>().color = new Color(col.r, col.g, col.b, f);
+                _Banner.GetChild(0).GetComponent<SpriteRenderer>().color = new Color(col.r, col.g, col.b, fadeProgress);
             }
             yield return null;
         }
-        s.color = new Color(col.r, col.g, col.b, 1);
+        spriteRenderer.color = new Color(col.r, col.g, col.b, 1);
     }
 
     protected void OnScreen()

@@ -620,14 +620,14 @@ public class MainMenuManager : MonoBehaviour
                 {
                     // The file number is read as the single character at index 4 of the save name,
                     // so only file numbers 0 to 9 can be parsed.
-                    int x = int.Parse(_Saves[menuValue].Substring(4, 1));
+                    int file = int.Parse(_Saves[menuValue].Substring(4, 1));
 
-                    if (SaveLoad.Instance().CheckFile(_GameNo, x) == false)
+                    if (SaveLoad.Instance().CheckFile(_GameNo, file) == false)
                     {
                         return;
                     }
 
-                    if (SaveLoad.Instance().Load(_GameNo, x) == false)
+                    if (SaveLoad.Instance().Load(_GameNo, file) == false)
                     {
                         return;
                     }

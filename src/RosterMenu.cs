@@ -14,7 +14,7 @@ public class RosterMenu : MonoBehaviour
 	[SerializeField] protected GameObject _Fade;
 	[SerializeField] protected GameObject _RosterObjects;
 	[SerializeField] protected float _Speed;
-	protected float tempSpeed;
+	protected float fadeProgress;
 	
 	public bool _RosterOn;
 	public bool _RosterTrans;
@@ -50,7 +50,7 @@ public class RosterMenu : MonoBehaviour
 	// 12 - Market Han
 	
 	public int ang;
-	protected int a;
+	protected int advisorIndex;
 	
 	public bool isSerai;
 	public bool start;
@@ -142,7 +142,7 @@ public class RosterMenu : MonoBehaviour
 		if (!GetComponent<FreeMovement>().IsMoving() && !_RosterTrans){
 			_RosterTrans = true;
 			// Restarts the Lerp parameter from 0 for whichever direction is starting.
-			tempSpeed = 0;
+			fadeProgress = 0;
 		
 			if(!_RosterOn){
 				InputManager.Instance().currentState = InputManager.PlayState.Roster;
@@ -202,16 +202,16 @@ public class RosterMenu : MonoBehaviour
 	protected void SetupAdvisorStall(Transform target, int i){
 		// For advisor stalls the stock value is used as a child index into the settlement's
 		// advisors.
-		a = settlement.GetComponent<Settlement>()._SettlementData.stalls[i].stock;
+		advisorIndex = settlement.GetComponent<Settlement>()._SettlementData.stalls[i].stock;
 		
 		// Out-of-range index only logs an error and leaves the slot as it was.
-		if(a < settlement.transform.childCount){
+		if(advisorIndex < settlement.transform.childCount){
 			target.GetChild(3).gameObject.SetActive(false);
 			target.GetChild(4).gameObject.SetActive(false);
 			target.GetChild(1).gameObject.SetActive(true);
 			target.GetChild(2).gameObject.SetActive(true);
 			
-			SetAdvisorStats(target, settlement.transform.GetChild(a).GetComponent<AdvisorStatus>());
+			SetAdvisorStats(target, settlement.transform.GetChild(advisorIndex).GetComponent<AdvisorStatus>());
 		} else {
 			Debug.LogError("Missing Advisor at RosterStall: " + i + " Missing Advisor ID: " + settlement.GetComponent<Settlement>()._SettlementData.stalls[i].advisor);
 		}
@@ -240,38 +240,38 @@ public class RosterMenu : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Called every frame while opening; tempSpeed grows by _Speed per second, so the fade lasts
+	/// Called every frame while opening; fadeProgress grows by _Speed per second, so the fade lasts
 	/// about 1/_Speed seconds, e.g. _Speed 2 gives half a second. Lerp clamps past 1.
 	/// </summary>
 	protected void ActivateRoster(){
-		EventManager.Instance().NoitfyRosterOpen(true);
+		EventManager.Instance().NotifyRosterOpen(true);
 		isSerai = false;
-		tempSpeed += _Speed * Time.deltaTime;
-		_RosterObjects.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
+		fadeProgress += _Speed * Time.deltaTime;
+		_RosterObjects.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
 		
 		foreach (TextMesh child in _InventoryText){
-			child.color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
+			child.color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
 		}
 		
 		foreach (SpriteRenderer spr in _InventorySprites){
-			spr.color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
+			spr.color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
 		}
 		
 		for (int i = 1; i < _RosterObjects.transform.childCount; i++){
-			_RosterObjects.transform.GetChild(i).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(0).GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(2).GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(4).GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
+			_RosterObjects.transform.GetChild(i).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(0).GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(2).GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(4).GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
 		}
 		
 		if(isSettlement){
-			_TownName.GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
-			_TownRep.GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
+			_TownName.GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
+			_TownRep.GetComponent<TextMesh>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
 		}
 		
-		_Fade.GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, tempSpeed);
+		_Fade.GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1f,1f,1f,0f), Color.white, fadeProgress);
 		
 		// Fade alpha reaching 1 ends the opening: narration plays once and the roster is marked
 		// on.
@@ -291,33 +291,33 @@ public class RosterMenu : MonoBehaviour
 	/// alpha reaches 0.
 	/// </summary>
 	protected void DeactivateRoster(){
-		EventManager.Instance().NoitfyRosterOpen(false);
-		tempSpeed += _Speed * Time.deltaTime;
-		_RosterObjects.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
+		EventManager.Instance().NotifyRosterOpen(false);
+		fadeProgress += _Speed * Time.deltaTime;
+		_RosterObjects.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
 		
 		foreach (TextMesh child in _InventoryText){
-			child.color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
+			child.color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
 		}
 		
 		foreach (SpriteRenderer spr in _InventorySprites){
-			spr.color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
+			spr.color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
 		}
 		
 		for (int i = 1; i < _RosterObjects.transform.childCount; i++){
-			_RosterObjects.transform.GetChild(i).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(0).GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(2).GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
-			_RosterObjects.transform.GetChild(i).GetChild(4).GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
+			_RosterObjects.transform.GetChild(i).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(0).GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(2).GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
+			_RosterObjects.transform.GetChild(i).GetChild(4).GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
 		}
 		
 		if(isSettlement){
-			_TownName.GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
-			_TownRep.GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
+			_TownName.GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
+			_TownRep.GetComponent<TextMesh>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
 		}
 			
-		_Fade.GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), tempSpeed);
+		_Fade.GetComponent<SpriteRenderer>().color = Color.Lerp(Color.white, new Color(1f,1f,1f,0f), fadeProgress);
 		if(_Fade.GetComponent<SpriteRenderer>().color.a <= 0){
 			InputManager.Instance().currentState = InputManager.PlayState.Game;
 			_Fade.SetActive(false);
@@ -360,7 +360,7 @@ public class RosterMenu : MonoBehaviour
 	/// throws.
 	/// </summary>
 	protected void OnEnterSettlement(List<SettlementData.Stall> stalls, GameObject town){
-		a = 0;
+		advisorIndex = 0;
 		
 		isSettlement = true;
 		int i = 0;

@@ -65,23 +65,23 @@ public class Settlement : MonoBehaviour
     {
         string settlementStatus = (_SettlementData.captured ? "Captured " : "Neutral ");
         // Standing is the town's own reputation plus the player's reputation with its culture.
-        int settlementRep = CaravanInventoryManager.Instance().GetRep(_SettlementData.culture);
+        int cultureRep = CaravanInventoryManager.Instance().GetRep(_SettlementData.culture);
 
         // Bands: total <= -1000 enemy, <= -100 hostile, >= 1000 allied, >= 100 friendly, otherwise
         // neutral; captured towns use their own labels.
-        if(_TownRep + settlementRep <= -1000)
+        if(_TownRep + cultureRep <= -1000)
         {
             settlementStatus = (_SettlementData.captured ? "Rebellious " : "Enemy ");
         }
-        else if(_TownRep + settlementRep <= -100)
+        else if(_TownRep + cultureRep <= -100)
         {
             settlementStatus = (_SettlementData.captured ? "Captured " : "Hostile ");
         }
-        else if (_TownRep + settlementRep >= 1000)
+        else if (_TownRep + cultureRep >= 1000)
         {
             settlementStatus = (_SettlementData.captured ? "Steadfast " : "Allied ");
         }
-        else if (_TownRep + settlementRep >= 100)
+        else if (_TownRep + cultureRep >= 100)
         {
             settlementStatus = (_SettlementData.captured ? "Loyal " : "Friendly ");
         }
@@ -416,7 +416,7 @@ public class Settlement : MonoBehaviour
             float threshold = 3.0F;
             if (_SettlementData.hire > 0)
             {
-                int tempAdvisorID = 0;
+                int advisorIndex = 0;
                 for (int i = 0; i < _SettlementData.stalls.Count; i++)
                 {
                     // Empty stalls and advisor stalls are rolled; stalls holding goods are
@@ -437,8 +437,8 @@ public class Settlement : MonoBehaviour
                         if (id >= 0)
                         {
                             //Can buy any advisor
-                            _SettlementData.stalls[i] = new SettlementData.Stall("Advisor", tempAdvisorID, id);
-                            tempAdvisorID ++;
+                            _SettlementData.stalls[i] = new SettlementData.Stall("Advisor", advisorIndex, id);
+                            advisorIndex ++;
                             threshold = Mathf.Clamp(threshold - 1.0F, 1, 3);
                         }
                     }
@@ -564,7 +564,7 @@ public class Settlement : MonoBehaviour
             {
                 // The old advisors are replaced, so their portraits are free again.
                 portraits.Clear();
-                int tempAdvisorID = 0;
+                int advisorIndex = 0;
                 for (int i = 0; i < _SettlementData.stalls.Count; i++)
                 {
                     if (_SettlementData.stalls[i].type != string.Empty)
@@ -582,8 +582,8 @@ public class Settlement : MonoBehaviour
                         if (id >= 0)
                         {
                             //Can buy any advisor
-                            _SettlementData.stalls[i] = new SettlementData.Stall("Advisor", tempAdvisorID, id);
-                            tempAdvisorID++;
+                            _SettlementData.stalls[i] = new SettlementData.Stall("Advisor", advisorIndex, id);
+                            advisorIndex++;
                         }
                     }
                     else
