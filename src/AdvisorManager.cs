@@ -254,17 +254,17 @@ public class AdvisorManager : MonoBehaviour {
 					// this holds only while every level is a single digit. Equal values go after
 					// the earlier ones because only a strictly greater value is inserted ahead.
 					if (pPair.Value > int.Parse(string.Empty+pOrderedList[i][pOrderedList[i].Length-1])){
-						pOrderedList.Insert(i, string.Empty + pPair.Key + ": " + pPair.Value);
+						pOrderedList.Insert(i, pPair.Key + ": " + pPair.Value);
 						pAdded = true;
 						break;
 					}
 				}
 				if (!pAdded){
-					pOrderedList.Add(string.Empty + pPair.Key + ": " + pPair.Value);
+					pOrderedList.Add(pPair.Key + ": " + pPair.Value);
 				}
 			}
 			else{
-				pOrderedList.Add(string.Empty + pPair.Key + ": " + pPair.Value);
+				pOrderedList.Add(pPair.Key + ": " + pPair.Value);
 			}
 		}
 
@@ -274,7 +274,7 @@ public class AdvisorManager : MonoBehaviour {
 		pResult = pResult + GetAdvisorDescription(advisor) + "\n\n";
 
 		foreach(string pString in pOrderedList){
-			pResult = pResult + string.Empty + GetSkillLevel(pString) + "\n";
+			pResult = pResult + GetSkillLevel(pString) + "\n";
 		}
 
 		//Temp: to show destiny and days left in the tooltip

@@ -272,7 +272,7 @@ public class MapHolder : MonoBehaviour
             }
             catch
             {
-                Debug.LogError("" + target._SettlementData.id + " already exists in saved Shrines");
+                Debug.LogError(target._SettlementData.id + " already exists in saved Shrines");
             }
         }
         else
@@ -284,7 +284,7 @@ public class MapHolder : MonoBehaviour
             }
             catch
             {
-                Debug.LogError("" + target._SettlementData.id + " doesn't exit in saved shrines");
+                Debug.LogError(target._SettlementData.id + " doesn't exit in saved shrines");
             }
         }
     }
